@@ -1,0 +1,13 @@
+#region Namespace: AssistantTradelinks.Classes ****************************
+namespace AssistantTradelinks.Classes
+{
+    #region Public Static Class: AppControlBox ****************************
+    public static class AppControlBox
+    {
+        public static string SortBy;
+        public static string SortingMode;
+        public static string ApplicationMode;
+    }
+    #endregion
+}
+#endregion

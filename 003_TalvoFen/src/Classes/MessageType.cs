@@ -1,0 +1,8 @@
+namespace TalvoFen.Classes
+{
+    public enum MessageType
+    {
+        // Common Response Classes
+        MarketFeed,
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace TalvoFen.Classes
+{
+    public class SocketArrayParser
+    {
+        public List<object> d { get; set; }
+        public string t { get; set; }
+    }
+}

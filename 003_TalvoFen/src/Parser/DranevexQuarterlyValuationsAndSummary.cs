@@ -1,0 +1,37 @@
+using TalvoFen.Classes;
+using Newtonsoft.Json;
+using System;
+
+namespace TalvoFen.Parser
+{
+    public class DranevexQuarterlyValuationsAndSummary
+    {
+        public delegate void QuarterlyValuationsAndSummaryEventHandler(object sender,
+            QuarterlyValuationsAndSummaryEventArgs e);
+        
+        
+        public event QuarterlyValuationsAndSummaryEventHandler OnParsed;
+
+        public class QuarterlyValuationsAndSummaryEventArgs : EventArgs
+        {
+            public QuarterlyValuationsAndSummaryEventArgs(QuarterlyValuationsAndSummary quarterlyValuationsAndSummary)
+            {
+                ParsedData = quarterlyValuationsAndSummary;
+            }
+
+            public QuarterlyValuationsAndSummary ParsedData { get; private set; }
+        }
+
+        public void ParseMessage(string text)
+        {
+            var tradeItem = JsonConvert.DeserializeObject<QuarterlyValuationsAndSummary>(text);
+            UpdateData(tradeItem);
+        }
+
+        private void UpdateData(QuarterlyValuationsAndSummary quarterlyValuationsAndSummary)
+        {
+            var args = new QuarterlyValuationsAndSummaryEventArgs(quarterlyValuationsAndSummary);
+            OnParsed.Invoke(this, args);
+        }
+    }
+}

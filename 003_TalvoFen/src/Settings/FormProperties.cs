@@ -1,0 +1,11 @@
+using System.Drawing;
+
+namespace TalvoFen.Settings
+{
+    public class FormProperties
+    {
+        public Size FormSize;
+
+        public Point Location;
+    }
+}

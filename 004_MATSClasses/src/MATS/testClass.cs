@@ -1,0 +1,65 @@
+using System.Drawing;
+using MATS.Classes;
+using System.Windows.Forms;
+
+namespace MATS
+{
+    public class testClass : Form
+    {
+        protected Button button1;
+
+        public testClass()
+        {
+        }
+
+        private void norrinex(string abc)
+        {
+
+        }
+
+        private void norrinex(string abc, string def)
+        {
+
+        }
+
+        private void InitializeComponent()
+        {
+            this.button1 = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // button1
+            this.button1.Location = new System.Drawing.Point(23, 68);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(96, 23);
+            this.button1.TabIndex = 0;
+            this.button1.Text = "TEST CLASS";
+            this.button1.UseVisualStyleBackColor = true;
+            // testClass
+            this.ClientSize = new System.Drawing.Size(334, 261);
+            this.Controls.Add(this.button1);
+            this.Name = "testClass";
+            this.ResumeLayout(false);
+        }
+    }
+
+    /// <summary>
+    /// The base class InitializeComponent is private, so the call here binds to this class's own
+    /// version and the base button1 stays null.
+    /// </summary>
+    class TestFormClass:testClass
+    {
+        public TestFormClass():base()
+        {
+            InitializeComponent();
+            // button1 is never assigned in this class, so null is passed to Controls.Add.
+            this.Controls.Add(button1);
+        }
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // TestFormClass
+            this.ClientSize = new System.Drawing.Size(400, 261);
+            this.Name = "TestFormClass";
+            this.ResumeLayout(false);
+        }
+    }
+}
