@@ -3,7 +3,6 @@ using Newtonsoft.Json.Converters;
 using System.Collections.Generic;
 using System.Net.WebSockets;
 using System.IO.Compression;
-using TalvoFen.BroadcastingServerClass;
 using TalvoFen.Classes;
 
 namespace TalvoFen.Parser

@@ -1,0 +1,6 @@
+namespace TalvoFen.Classes
+{
+    public class AnnouncementPucarsData
+    {
+    }
+}

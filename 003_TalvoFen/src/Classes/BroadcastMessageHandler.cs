@@ -1,0 +1,12 @@
+namespace TalvoFen.Classes
+{
+    public class BroadcastMessageHandler
+    {
+        public string t;
+        public BroadcastMessageData d;
+    }
+
+    public class BroadcastMessageData
+    {
+    }
+}

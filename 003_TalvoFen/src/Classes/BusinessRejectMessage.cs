@@ -1,0 +1,12 @@
+namespace TalvoFen.Classes
+{
+    public class BusinessRejectMessage
+    {
+        public string t;
+        public BusinessRejectMessageRecord d;
+    }
+
+    public class BusinessRejectMessageRecord
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace TalvoFen.Exceptions
+{
+    public class InvalidSwitchCaseException : Exception
+    {
+        public InvalidSwitchCaseException(string message) : base(message)
+        {
+        }
+    }
+}
