@@ -1,5 +1,5 @@
-#region Namespace: AssistantTradelinks.Classes ****************************
-namespace AssistantTradelinks.Classes
+#region Namespace: AssistantDalbelor.Classes ****************************
+namespace AssistantDalbelor.Classes
 {
     #region Public Static Class: AppControlBox ****************************
     public static class AppControlBox
