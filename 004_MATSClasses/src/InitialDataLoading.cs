@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using MATS.Utils.Information;
 using TalvoFen.Parser;
 using System.Threading.Tasks;
 

@@ -1,58 +1,60 @@
-using TalvoFen.Parser;
 using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
+using TalvoFen.Parser;
 using System.Timers;
+using System.IO;
+using System.Threading;
 
 namespace MATS.Classes
 {
     /// <summary>
-    /// Market feed client. It connects on its own thread when constructed and sends a heartbeat
-    /// every 10 seconds. Incoming text is rebuilt into messages that start with {"t":, and parsed
-    /// feeds go to the market watch.
+    /// Holds the market feed TCP link, connected on a background thread as soon as the object is
+    /// built.
     /// </summary>
     public class TCPClient
     {
-        private static readonly object lockDataSend = new object();
-        /// <summary>
-        /// Static, so every instance shares this partial-message buffer and the send lock.
-        /// </summary>
-        private static string concatenatedString = string.Empty;
-        private static string dataStartingText = "{\"t\":";
-
         private string processName;
 
         private DranevexSocketParser dranevexSocketParser = null;
+
+        private static readonly object lockDataSend = new object();
         private Socket clientSocket = null;
+        /// <summary>
+        /// Static, so the partial-message buffer is shared by every TCPClient instance.
+        /// </summary>
+        private static string concatenatedString = string.Empty;
+        /// <summary>
+        /// Every feed message is assumed to start with this prefix, and it is used as the split
+        /// delimiter.
+        /// </summary>
+        private static string dataStartingText = "{\"t\":";
 
         public TCPClient()
         {
             processName = "TCPClient";
-
             dranevexSocketParser = new DranevexSocketParser("TCPClient", false);
-            dranevexSocketParser.OnParsedMarketFeed += DranevexSocketParser_OnParsedMarketFeed;
+            dranevexSocketParser.OnParsedMarketFeed += new DranevexSocketParser.MarketFeedEventHandler(DranevexSocketParser_OnParsedMarketFeed);
 
-            //Separate Thread for Client Socket Connection
-            Thread startClientThread = new Thread(
-                new ThreadStart(() =>
+            // Connect and Receive block, so the receive loop runs off the constructor's thread.
+            Thread startSocketConnection = new Thread(() =>
+            {
+                try
                 {
-                    try
-                    {
-                        StartClientSocketConnection();
-                    }
-                    catch (Exception ex)
-                    {
-                        AppControlBox.LogError("TCPClient", ex.ToString());
-                    }
-                }));
-            startClientThread.Start();
+                    StartClientSocketConnection();
+                }
+                catch (Exception ex)
+                {
+                    AppControlBox.LogError("TCPClient", ex.ToString());
+                }
+            });
+            startSocketConnection.Start();
         }
 
         /// <summary>
-        /// Encodes as ASCII, so characters outside ASCII go out as '?'. It never throws: failures,
-        /// including a send before the socket exists, are only logged.
+        /// Throws, and logs, if called before the socket exists; the lock keeps concurrent sends
+        /// from interleaving.
         /// </summary>
         public void SendMessage(string message)
         {
@@ -61,62 +63,58 @@ namespace MATS.Classes
                 lock (lockDataSend)
                 {
                     clientSocket.Send(Encoding.ASCII.GetBytes(message));
-                    AppControlBox.LogSocketOut(processName + "-> " + message, LogType.FeedOut);
+                    AppControlBox.LogSocketOut("TCPClient-> " + message, LogType.FeedOut);
                 }
             }
-            catch (Exception er)
+            catch (Exception ex)
             {
-                AppControlBox.LogError("SendMessage", er.ToString());
+                AppControlBox.LogError("SendMessage", ex.ToString());
             }
         }
 
-        #region Socket Connection
+        #region Private Methods
 
         private void StartClientSocketConnection()
         {
             try
             {
                 clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                // Port 7777 is fixed and DomainIP must be an IPv4 literal, otherwise Parse throws.
+                IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse(AppControlBox.DomainIP), 7777);
+                clientSocket.Connect(remoteEP);
 
-                // Port is fixed at 7777. DomainIP must be a literal IPv4 address, because
-                // IPAddress.Parse does no name lookup.
-                IPEndPoint serverIP = new IPEndPoint(IPAddress.Parse(AppControlBox.DomainIP), 7777);
-                clientSocket.Connect(serverIP);
-
-                // The heartbeat starts only after Connect succeeds.
+                // The heartbeat starts only after a successful connect.
                 StartTimer();
-
                 AppControlBox.LogSocketOut("Client has been Connected", LogType.Connectivity);
 
-                string receivedText = string.Empty;
+                string recieveText = string.Empty;
 
-                // Ends only when the server closes or a receive or parse call throws. Either way
-                // it is reported as a network disconnection.
                 while (true)
                 {
                     try
                     {
-                        int recievedLength = 0;
-                        byte[] data = new byte[1024];
-
-                        // Blocks until data arrives; a return of 0 means the server closed the
-                        // connection.
-                        recievedLength = clientSocket.Receive(data);
-                        if (recievedLength == 0)
+                        int index = 0;
+                        Byte[] receiveBuffer = new Byte[1024];
+                        index = clientSocket.Receive(receiveBuffer);
+                        // Zero bytes means the peer closed the connection, so the loop ends and
+                        // the disconnection is reported.
+                        if (index == 0)
                         {
                             AppControlBox.WindowMainForm.NewtorkDisconnection();
                             break;
                         }
-                        receivedText = Encoding.UTF8.GetString(data, 0, recievedLength);
+                        // Decoding a 1024-byte chunk on its own can split a multi-byte UTF-8
+                        // character across two reads.
+                        recieveText = Encoding.UTF8.GetString(receiveBuffer, 0, index);
 
-                        if (!string.IsNullOrWhiteSpace(receivedText))
+                        if (!string.IsNullOrWhiteSpace(recieveText))
                         {
-                            ParsedReceivedData(receivedText);
+                            ParsedReceivedData(recieveText);
                         }
                     }
-                    catch (Exception er)
+                    catch (Exception ex)
                     {
-                        AppControlBox.LogError("StartClientSocketConnection[ILE]", er.ToString());
+                        AppControlBox.LogError("StartClientSocketConnection[ILE]", ex.ToString());
                         AppControlBox.WindowMainForm.NewtorkDisconnection();
                         break;
                     }
@@ -130,9 +128,8 @@ namespace MATS.Classes
         }
 
         /// <summary>
-        /// Splits the buffered text on {"t": and puts the prefix back on each piece. A piece that
-        /// starts with a quote and ends with } is parsed; anything else becomes the buffer. E.g.
-        /// {"t":"a"}{"t":"b parses "a"} and keeps "b for the next read.
+        /// Reassembles messages split across reads. For example, chunks `{"t":"a"}{"t":` and `"b"}`
+        /// produce "a" first, and the empty tail is dropped by RemoveEmptyEntries.
         /// </summary>
         private void ParsedReceivedData(string text)
         {
@@ -140,28 +137,28 @@ namespace MATS.Classes
             {
                 concatenatedString += text;
 
-                string[] splitMessages = concatenatedString.Split(new string[] { dataStartingText }, StringSplitOptions.RemoveEmptyEntries);
+                string[] arr = concatenatedString.Split(new[] { dataStartingText }, StringSplitOptions.RemoveEmptyEntries);
 
-                foreach (string message in splitMessages)
+                foreach (var val in arr)
                 {
-                    if (message.StartsWith("\"") && message.EndsWith("}"))
+                    // A piece counts as complete only if it starts with a quote and ends with a
+                    // brace; anything else is kept and joined with the next chunk.
+                    if (val.StartsWith(@"""") && val.EndsWith(@"}"))
                     {
-                        ParseSocketMessage(dataStartingText + message);
-                        // Cleared after each complete message so it is not parsed again on the
-                        // next read.
+                        ParseSocketMessage(dataStartingText + val);
+                        // This clears the buffer even when an earlier incomplete piece in the same
+                        // array was stored in it; it keeps only the last incomplete piece.
                         concatenatedString = string.Empty;
                     }
                     else
                     {
-                        // Each piece overwrites the buffer, so only the last piece decides what
-                        // survives.
-                        concatenatedString = message;
+                        concatenatedString = val;
                     }
                 }
             }
-            catch (Exception er)
+            catch (Exception ex)
             {
-                AppControlBox.LogError("ParsedReceivedData", er.ToString());
+                AppControlBox.LogError("ParsedReceivedData", ex.ToString());
             }
         }
 
@@ -169,66 +166,59 @@ namespace MATS.Classes
         {
             try
             {
+                AppControlBox.LogSocketOut(processName + " " + message, LogType.ExchangeStatistics);
+
                 dranevexSocketParser.ParseSocketMessage(message);
             }
-            catch (Exception er)
+            catch (Exception ex)
             {
-                AppControlBox.LogError("ParseSocketMessage", er.ToString() + Environment.NewLine + "ReceivedText:" + message);
+                AppControlBox.LogError("ParseSocketMessage", ex.ToString() + Environment.NewLine + "ReceivedText:" + message);
             }
         }
 
-        /// <summary>
-        /// Sends "0,HB" every 10000 ms. The first failed send disables the timer, and nothing here
-        /// turns it back on.
-        /// </summary>
         private void StartTimer()
         {
             try
             {
                 System.Timers.Timer heartBeatTimer = new System.Timers.Timer();
+                // The heartbeat fires every 10 seconds on a thread-pool thread, without taking
+                // lockDataSend.
                 heartBeatTimer.Interval = 10000;
                 heartBeatTimer.AutoReset = true;
-
-                heartBeatTimer.Elapsed += new ElapsedEventHandler(
-                    (s, a) =>
+                heartBeatTimer.Elapsed += (s, a) =>
+                {
+                    try
                     {
-                        try
-                        {
-                            clientSocket.Send(Encoding.ASCII.GetBytes("0,HB"));
-                            AppControlBox.LogSocketOut("TCPClient-> 0,HB", LogType.FeedOut);
-                        }
-                        catch (Exception er)
-                        {
-                            AppControlBox.LogError("heartBeatTimer-Elapsed", er.ToString());
-                            heartBeatTimer.Enabled = false;
-                        }
-                    });
-
+                        clientSocket.Send(Encoding.ASCII.GetBytes("0,HB"));
+                        AppControlBox.LogSocketOut("TCPClient-> 0,HB", LogType.FeedOut);
+                    }
+                    catch (Exception ex)
+                    {
+                        AppControlBox.LogError("heartBeatTimer-Elapsed", ex.ToString());
+                        // After the first failed send the heartbeat stops for good; nothing here
+                        // restarts it.
+                        heartBeatTimer.Enabled = false;
+                    }
+                };
                 heartBeatTimer.Enabled = true;
             }
-            catch (Exception er)
+            catch (Exception ex)
             {
-                AppControlBox.LogError("StartTimer", er.ToString());
+                AppControlBox.LogError("StartTimer", ex.ToString());
             }
         }
 
-        #endregion
-
-        #region Parser
-
-        /// <summary>
-        /// Exceptions from the market watch are logged here rather than passed back into the
-        /// parser.
-        /// </summary>
         private void DranevexSocketParser_OnParsedMarketFeed(object sender, DranevexSocketParser.MarketFeedEventArgs e)
         {
             try
             {
+                // Runs on the receive thread, so SetMarketFeed has to handle any cross-thread UI
+                // access itself.
                 AppControlBox.WindowMainForm.windowMarketWatch.SetMarketFeed(e.marketFeedData);
             }
-            catch (Exception er)
+            catch (Exception ex)
             {
-                AppControlBox.LogError("DranevexSocketParser_OnParsedMarketFeed", er.ToString());
+                AppControlBox.LogError("DranevexSocketParser_OnParsedMarketFeed", ex.ToString());
             }
         }
 

@@ -10,6 +10,41 @@ namespace MATS.Classes
 {
     public class UserSettingsLoader
     {
+        public void Load()
+        {
+            try
+            {
+                string userSettingsPath = Application.StartupPath + "\\logs\\UserProfileSettings" + AppControlBox.CurrentUserName + ".ini";
+
+                if (File.Exists(userSettingsPath))
+                {
+                    // An empty file makes DeserializeObject return null, and the next lines would then
+                    // fail on a null reference.
+                    AppControlBox.userSavedSettings = JsonConvert.DeserializeObject<UserSavedSettings>(File.ReadAllText(userSettingsPath));
+
+                    Dictionary<object, object> customPrefs = new Dictionary<object, object>();
+
+                    LoadCustomPreferences(customPrefs);
+
+                    foreach (KeyValuePair<object, object> pair in customPrefs)
+                    {
+                        // Only missing keys are added, so values the user saved always win over the
+                        // built-in defaults.
+                        if (!AppControlBox.userSavedSettings.CustomPreferences.ContainsKey(pair.Key))
+                        {
+                            AppControlBox.CustomPreferences.Add(pair.Key, pair.Value);
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                // Rethrows with the original stack trace, so callers must handle I/O and JSON errors
+                // from this overload.
+                throw;
+            }
+        }
+
         public void Load(UserProfileSettings userProfileSettings)
         {
             try

@@ -10,12 +10,9 @@ using System.Windows.Forms;
 using TalvoFen.Classes;
 using TalvoFen.Settings;
 using TalvoFen.Parser;
-using LogReporter;
 using MATS.Classes;
 using MATS.Forms;
 using Newtonsoft.Json.Linq;
-using NotificationWindow;
-using TradelinksReport;
 using MATS.Properties;
 
 namespace MATS

@@ -9,15 +9,11 @@ using System.Management;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 
-using TradelinksReport;
-using LogReporter;
-using NotificationWindow;
 using Winforms.Components;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Dynamic = System.Dynamic;
-using Microsoft.VisualBasic.PowerPacks;
 
 using MATS.Forms;
 using MATS.Classes;

@@ -1,16 +1,7 @@
 using TalvoFen.Classes;
-using TalvoFen.Classes.ExchangeOrderAPI;
-using TalvoFen.Classes.MarginDashboardArgument;
-using TalvoFen.Classes.NegotiatedDealAPI;
 using TalvoFen.Parser;
-using TalvoFen.Parser.KATSFeeds;
-using TalvoFen.Sockets;
 using MATS.Classes;
 using MATS.Forms;
-using MATSParser;
-using Microsoft.VisualBasic.Devices;
-using Microsoft.VisualBasic.PowerPacks.Printing;
-using Microsoft.VisualBasic.PowerPacks.Printing.Compatibility.VB6;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -24,8 +15,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using AppLicense = MATS.Classes.AppLicense;
-using AppSettings = MATS.Classes.AppSettings;
 using TalvoFenClasses = TalvoFen.Classes;
 using WebApiData = MATS.Classes.WebApiData;
 

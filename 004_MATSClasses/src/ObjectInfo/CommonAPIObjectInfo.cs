@@ -72,15 +72,15 @@ namespace MATS.Classes.ObjectInfo
     }
 
     /// <summary>
-    /// Every member starts as null, so a caller fills only the parts it needs. CallerFocusControl
-    /// and CallerParser are plain objects and must be cast by whoever reads them.
+    /// Every member starts as null, so a caller fills only the parts it needs. CallerParser is any
+    /// reply parser with a ParseMessage(string) method.
     /// </summary>
     public class CommonAPICallerObjectInfo
     {
         public Panel CallerPanel = null;
         public SynchronizationContext CallerSyncContext = null;
         public System.Windows.Forms.ToolStripStatusLabel CallerStatusLabel = null;
-        public object CallerFocusControl = null;
-        public object CallerParser = null;
+        public Control CallerFocusControl = null;
+        public dynamic CallerParser = null;
     }
 }

@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using MATS.Classes;
+using MATS.Forms;
+using TalvoFen.Parser;
+using TalvoFen.Settings;
+
+namespace MATS
+{
+    public partial class MAINFORM : Form
+    {
+        /// <summary>Display texts of each index of the indices bar, by index code.</summary>
+        private readonly Dictionary<string, CustomPSXIndices> PSXIndices = new Dictionary<string, CustomPSXIndices>();
+        private readonly object lockLogoutSummaryWindow = new object();
+
+        #region Methods
+
+        /// <summary>Starts the upper cap and lower lock tickers.</summary>
+        private void GetCapLockLoginData()
+        {
+            SetCapLockTimers();
+            tmrTickerUpperCap.Start();
+            tmrTickerLowerLock.Start();
+        }
+
+        /// <summary>Colours the menu for the theme and checks the theme's menu item.</summary>
+        private void SetThemeMenuBGColor()
+        {
+            switch (AppControlBox.ClientApplicationTheme)
+            {
+                case ApplicationTheme.KATS:
+                    menuStripMain.BackColor = Color.FromArgb(34, 49, 63);
+                    menuStripMain.ForeColor = Color.White;
+                    break;
+                case ApplicationTheme.KITS:
+                    menuStripMain.BackColor = Color.FromArgb(0, 102, 153);
+                    menuStripMain.ForeColor = Color.White;
+                    break;
+            }
+            tsmiDefaultTheme.Checked = AppControlBox.ClientApplicationTheme == ApplicationTheme.MATS;
+            tsmiKitsTheme.Checked = AppControlBox.ClientApplicationTheme == ApplicationTheme.KITS;
+            tsmiKatsTheme.Checked = AppControlBox.ClientApplicationTheme == ApplicationTheme.KATS;
+        }
+
+        /// <summary>Enables or disables a menu and every item under it.</summary>
+        private void SetDisbaleAllMenuItems(ToolStripMenuItem menuItem, bool value)
+        {
+            menuItem.Enabled = value;
+            foreach (ToolStripItem item in menuItem.DropDownItems)
+            {
+                if (item is ToolStripMenuItem)
+                    SetDisbaleAllMenuItems((ToolStripMenuItem)item, value);
+            }
+        }
+
+        /// <summary>The market feed link dropped: the feed shows Offline.</summary>
+        public void NewtorkDisconnection()
+        {
+            SetStatus('F', "DISCONNECTED");
+        }
+
+        #endregion
+
+        #region Event Handlers
+
+        private void WindowMarketWatch_HandleCreated(object sender, EventArgs e)
+        {
+            if (AppControlBox.userSavedSettings.FontWindowSettings != null && AppControlBox.userSavedSettings.FontWindowSettings.Count > 1)
+                windowMarketWatch.Font = AppControlBox.userSavedSettings.FontWindowSettings[1];
+        }
+
+        /// <summary>Keeps each window's bounds, so it opens there next time.</summary>
+        private void LocationSizeChanged(object sender, EventArgs e)
+        {
+            Form form = (Form)sender;
+            if (form.WindowState == FormWindowState.Normal)
+                AppControlBox.SetFormWindowSettings(form.Name, new FormProperties() { Location = form.Location, FormSize = form.Size });
+        }
+
+        private void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
+        {
+            SetExchangeStatisticsToolBar();
+        }
+
+        private void SystemEvents_TimeChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                CallLocalTimeDiffApi();
+            }
+            catch (Exception ex)
+            {
+                AppControlBox.LogError("SystemEvents_TimeChanged", ex.ToString());
+            }
+        }
+
+        /// <summary>The status boxes only show; focus does not stay in them.</summary>
+        private void Status_Enter(object sender, EventArgs e)
+        {
+            ActiveControl = null;
+        }
+
+        private void TmrTickerUpperCap_Tick(object sender, EventArgs e)
+        {
+            tmrTickerUpperCap.Stop();
+            tickerUpperCapAPI.GetWebResponse(new string[] { AppControlBox.URLTickerUpperCap, "POST", "0" }, 0, "");
+        }
+
+        private void TmrTickerLowerLock_Tick(object sender, EventArgs e)
+        {
+            tmrTickerLowerLock.Stop();
+            tickerLowerLockAPI.GetWebResponse(new string[] { AppControlBox.URLTickerLowerLock, "POST", "0" }, 0, "");
+        }
+
+        /// <summary>The user closes a market-depth window: it is hidden for reuse and marked closed.</summary>
+        private void MarketByOrderWindow_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                marketByOrderWindow.Hide();
+                AppControlBox.IsMarketByOrderOpened = false;
+            }
+        }
+
+        private void MarketByPriceWindow_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                marketByPriceWindow.Hide();
+                AppControlBox.IsMarketByPriceOpened = false;
+            }
+        }
+
+        private void MarketByOrderWindow_OnRequest(object sender, EventArgs e)
+        {
+            marketByOrderWindow.SubscribeMarketByOrderFeed();
+        }
+
+        private void MarketByPriceWindow_OnRequest(object sender, EventArgs e)
+        {
+            marketByPriceWindow.SubscribeMarketByPriceFeed();
+        }
+
+        /// <summary>A double click in the market watch opens the detailed quote when the user wants it.</summary>
+        private void WindowMarketWatch_OnMouseDoubleClick(object sender, EventArgs e)
+        {
+            if (AppControlBox.GetCustomPreferences("ShowDQW"))
+                ShowCloseableFormWindow(windowDetailedQuote, "FrmDetailedQuote");
+        }
+
+        private void ApplicationIdle_IdleAsync(object sender, EventArgs e)
+        {
+            AppControlBox.LogSocketOut("Application idle for " + applicationIdle.IdleTime, LogType.Messages);
+        }
+
+        private void PreviousESAPI_OnReceivedData(object sender, WebApiData.ReceiveMessageEventArgs e)
+        {
+            try
+            {
+                if (e.Completed)
+                    previousES.ParseMessageApiData(e.Data);
+                else
+                    AppControlBox.LogError("PreviousESAPI_OnReceivedData", "Failed to load previous exchange statistics.");
+            }
+            catch (Exception ex)
+            {
+                AppControlBox.LogError("PreviousESAPI_OnReceivedData", ex.ToString() + Environment.NewLine + e.Data);
+            }
+        }
+
+        /// <summary>The previous day's statistics fill the indices bar until the feed updates it.</summary>
+        private void PreviousES_ESAPIPostParser(object sender, DranevexExchangeStatistics.ESAPIDataEventArgs e)
+        {
+            if (!e.ParsedData.success)
+                return;
+            synchronizationContext.Post(o =>
+            {
+                AppControlBox.ESData = e.ParsedData.aData;
+                SetIndicesToolBar();
+            }, null);
+        }
+
+        private void TickerUpperCapAPI_OnReceivedData(object sender, WebApiData.ReceiveMessageEventArgs e)
+        {
+            ParseReply(e, tickerUpperCap.ParseMessage, "TickerUpperCapAPI_OnReceivedData");
+        }
+
+        private void TickerLowerLockAPI_OnReceivedData(object sender, WebApiData.ReceiveMessageEventArgs e)
+        {
+            ParseReply(e, tickerLowerLock.ParseMessage, "TickerLowerLockAPI_OnReceivedData");
+        }
+
+        private void ClientCodesAPI_OnReceivedData(object sender, WebApiData.ReceiveMessageEventArgs e)
+        {
+            ParseReply(e, clientCodes.ParseMessage, "ClientCodesAPI_OnReceivedData");
+        }
+
+        private void ParseReply(WebApiData.ReceiveMessageEventArgs e, Action<string> parse, string callerName)
+        {
+            try
+            {
+                if (e.Completed)
+                    parse(e.Data);
+                else
+                    AppControlBox.LogError(callerName, "Failed to connect to Server.");
+            }
+            catch (Exception ex)
+            {
+                AppControlBox.LogError(callerName, ex.ToString() + Environment.NewLine + e.Data);
+            }
+        }
+
+        private void TickerUpperCap_OnParsed(object sender, DranevexCapLockTicker.CapLockTickerEventArgs e)
+        {
+            ShowTickers(0, "Upper Cap: ", e);
+        }
+
+        private void TickerLowerLock_OnParsed(object sender, DranevexCapLockTicker.CapLockTickerEventArgs e)
+        {
+            ShowTickers(1, "Lower Lock: ", e);
+        }
+
+        /// <summary>Writes a ticker list into its column of the tickers strip and shows the strip.</summary>
+        private void ShowTickers(int column, string caption, DranevexCapLockTicker.CapLockTickerEventArgs e)
+        {
+            if (!e.ParsedData.success)
+                return;
+            List<string> tickers = new List<string>();
+            foreach (var ticker in e.ParsedData.aData)
+                tickers.Add(ticker.symbol_code + " " + ticker.current + " (" + ticker.change + " " + ticker.perChange + "%)");
+            synchronizationContext.Post(o =>
+            {
+                Control cell = tlpTickers.GetControlFromPosition(column, 0);
+                if (cell == null)
+                {
+                    cell = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
+                    tlpTickers.Controls.Add(cell, column, 0);
+                }
+                cell.Text = caption + string.Join("   ", tickers);
+                tlpTickers.Visible = true;
+            }, null);
+        }
+
+        private void ClientCodes_OnParsed(object sender, DranevexClientCode.ClientCodesEventArgs e)
+        {
+            if (e.ParsedData.success)
+                AppControlBox.AccountUserCodes = e.ParsedData.aData;
+        }
+
+        private void ActivityLogs_OnParsed(object sender, DranevexActivityLog.ActivityLogEventArgs e)
+        {
+            if (!e.ParsedData.success)
+            {
+                AppControlBox.WindowMessageWindow.AddActivityMessage(e.ParsedData.msg, AppConstants.RMMessageB, AppConstants.RMMessageF, true, false);
+                return;
+            }
+            synchronizationContext.Post(o => windowActivityLogs.SetActivityLogs(e.ParsedData.aData), null);
+        }
+
+        private void DgvOutStandingLogs_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (e.RowIndex >= 0)
+                windowOutstandingLogs.dgvOutStandingLogs.Rows[e.RowIndex].Selected = true;
+        }
+
+        private void DgvOutStandingLogs_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (e.RowIndex >= 0)
+                ActivateOrShowWindow(changeOrderWindow);
+        }
+
+        private void ComboBoxIndices_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            UpdateIndicesGUI(comboBoxIndices.Text);
+        }
+
+        private void ViewBar_CheckedChanged(object sender, EventArgs e)
+        {
+            tsButtonToolBar.Visible = tsmiToolBar.Checked;
+            tlpIndices.Visible = tsmiIndices.Checked;
+            pnlTrailer.Visible = tsmiStatusBar.Checked;
+        }
+
+        #endregion
+
+        #region Menu and toolbar
+
+        private void Preferences_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowPreferences, "FrmPreferences"); }
+        private void ChangePassword_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowChangePassword, "FrmChangePassword"); }
+        private void ChangePinCode_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowChangePinCode, "FrmChangePinCode"); }
+        private void ForgotPinCode_Click(object sender, EventArgs e) { ShowPinCodeWindow(); }
+        private void RestoreButton_Click(object sender, EventArgs e) { ShowCompulsoryWindows(); }
+        private void MarketWatch_Click(object sender, EventArgs e) { ShowMarketWatch(); }
+        private void MessageWindow_Click(object sender, EventArgs e) { ActivateOrShowWindow(messageWindow); }
+        private void SymbolBrowse_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowSymbolBrowse, "FrmSymbolBrowse"); }
+        private void IndicesSummary_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowExchangeStatistics, "FrmExchangeStatistics"); }
+        private void MarketByOrder_Click(object sender, EventArgs e) { ShowMarketByOrderWindow(); }
+        private void MarketByPrice_Click(object sender, EventArgs e) { ShowMarketByPriceWindow(); }
+        private void TopPerformers_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowTopPerformers, "FrmTopPerformers"); }
+        private void SectorPerformance_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowSectorPerformance, "FrmSectorPerformance"); }
+        private void DetailedQuote_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowDetailedQuote, "FrmDetailedQuote"); }
+        private void WaterFallTicker_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowWaterFallTicker, "FrmWaterFallTicker"); }
+        private void NetAssetValue_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowNetAssetValue, "FrmNetAssetValue"); }
+        private void PriceSummary_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowPriceSummary, "FrmPriceSummary"); }
+        private void GainersLosers_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowGainersLosers, "FrmGainersLosers"); }
+        private void SquareUpSymbols_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowSquareUpSymbols, "FrmSquareUpSymbols"); }
+        private void NDMOpenRequests_Click(object sender, EventArgs e) { ShowCloseableFormWindow(NDMOpenRequestsWindow, "FrmNDMOpenRequests"); }
+        private void OutstandingLogs_Click(object sender, EventArgs e) { ShowNonCloseableFormWindow(windowOutstandingLogs, "FrmOutStandingLogsIM"); }
+        private void TradeLogs_Click(object sender, EventArgs e) { ShowNonCloseableFormWindow(windowTradeLogs, "FrmTradelogIMD"); }
+        private void ActivityLogs_Click(object sender, EventArgs e) { ShowNonCloseableFormWindow(windowActivityLogs, "FrmActivitLogIM"); }
+        private void AutoCancelledOrders_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowAutoCancelOrders, "FrmAutoCancelOrders"); }
+        private void NetPosition_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowNetPosition, "FrmNetPosition"); }
+        private void SymbolWisePosition_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowSymbolWisePosition, "FrmSymbolWisePosition"); }
+        private void ClientAccountList_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowClientAccountList, "FrmClientAccountList"); }
+        private void TransactionStatement_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowTransactionStatement, "FrmTransactionStatement"); }
+        private void AccountStatement_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowAccountStatement, "FrmAccountStatement"); }
+        private void CWStatement_Click(object sender, EventArgs e) { ShowCashWithdrawalStatement(); }
+        private void AnnualStatements_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowAnnualStatements, "FrmAnnualStatements"); }
+        private void QuarterlyStatements_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowQuarterlyStatements, "FrmQuarterlyStatements"); }
+        private void CWRequest_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowCashWithDrawalRequest, "FrmCashWithdrawalRequest"); }
+        private void ShortCutKeys_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowShortcutKeys, "FrmShortcutKeys"); }
+        private void Reports_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowReports, "FrmReports"); }
+
+        #endregion
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests.MATS
+{
+    /// <summary>One UI thread with a message loop for every window the tests make.</summary>
+    public static class Ui
+    {
+        static Control marshal;
+
+        static Ui()
+        {
+            // The thread must not touch this class's statics while its static constructor waits.
+            var ready = new ManualResetEvent(false);
+            Control control = null;
+            var thread = new Thread(() =>
+            {
+                control = new Control();
+                var handle = control.Handle;
+                ready.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            marshal = control;
+        }
+
+        public static T Run<T>(Func<T> func)
+        {
+            return (T)marshal.Invoke(func);
+        }
+
+        public static void Run(Action action)
+        {
+            marshal.Invoke(action);
+        }
+
+        /// <summary>Waits until the condition, read on the UI thread, holds.</summary>
+        public static void WaitFor(Func<bool> condition, int milliseconds = 15000)
+        {
+            var deadline = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!Run(condition))
+            {
+                Assert.True(DateTime.Now < deadline, "timed out waiting for the UI");
+                Thread.Sleep(50);
+            }
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+    }
+
+    [CollectionDefinition("UI", DisableParallelization = true)]
+    public class UiCollection
+    {
+    }
+}
