@@ -44,6 +44,9 @@ namespace MATS.Classes
         public static string CurrentPassword = string.Empty;
         /// <summary>Session hash from the login reply, sent with every web request.</summary>
         public static string SessionToken = string.Empty;
+        /// <summary>Feed server address and its WebSocket listener ports, from the login reply.</summary>
+        public static string SocketServerAddress = string.Empty;
+        public static List<string> ListenerPorts = new List<string>();
         public static string UserType = string.Empty;
         public static string PromptID = string.Empty;
         public static string MarketStatus = string.Empty;
@@ -109,6 +112,7 @@ namespace MATS.Classes
         public static string URLDownloadPDFFile { get { return ServerURL + "/api/downloadPdf"; } }
         public static string URLExchangeStatistics { get { return ServerURL + "/api/exchangeStatistics"; } }
         public static string URLExchangeStatisticsPrevious { get { return ServerURL + "/api/exchangeStatisticsPrevious"; } }
+        public static string URLLogin { get { return ServerURL + "/api/login"; } }
         public static string URLLogout { get { return ServerURL + "/api/logout"; } }
         public static string URLGetUserProfileSettings { get { return ServerURL + "/api/userProfileSettings"; } }
         public static string URLNewOrder { get { return ServerURL + "/api/newOrder"; } }
@@ -120,6 +124,26 @@ namespace MATS.Classes
         #endregion
 
         #region Methods
+        /// <summary>
+        /// Reads the settings file beside the program (MATS.settings.json): one value for each
+        /// setting of the same name; MarketTypes is a comma-separated list.
+        /// </summary>
+        public static void LoadSettings()
+        {
+            var settings = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(Application.StartupPath, "MATS.settings.json")));
+            BrokerCode = settings["BrokerCode"];
+            ProductName = settings["ProductName"];
+            CompanyName = settings["CompanyName"];
+            ClientApplicationTheme = (ApplicationTheme)Enum.Parse(typeof(ApplicationTheme), settings["ClientApplicationTheme"]);
+            ApplicationOrderMode = (OrderMode)Enum.Parse(typeof(OrderMode), settings["ApplicationOrderMode"]);
+            IsChinaBasedSystem = bool.Parse(settings["IsChinaBasedSystem"]);
+            ServerURL = settings["ServerURL"];
+            DomainIP = settings["DomainIP"];
+            PortNo = settings["PortNo"];
+            HAP_ServerIDValue = settings["HAP_ServerIDValue"];
+            MarketTypes = new List<string>(settings["MarketTypes"].Split(','));
+        }
+
         /// <summary>A new key for every order sent.</summary>
         public static string ComputeOrderHashKey()
         {

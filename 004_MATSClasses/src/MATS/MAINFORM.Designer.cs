@@ -656,6 +656,8 @@ namespace MATS
             this.KeyPreview = true;
             this.MainMenuStrip = this.menuStripMain;
             this.Name = "MAINFORM";
+            this.Activated += new System.EventHandler(this.MAINFORM_Activated);
+            this.Shown += new System.EventHandler(this.MAINFORM_Activated);
             this.WindowState = FormWindowState.Maximized;
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -66,6 +66,21 @@ namespace MATS
 
         #region Event Handlers
 
+        /// <summary>
+        /// On the first activation (or first showing, where no window manager activates the
+        /// form) the fixed windows are laid out and shown, once LoadInitialSettings has created
+        /// them.
+        /// </summary>
+        private async void MAINFORM_Activated(object sender, EventArgs e)
+        {
+            if (!IsMainFormActivatedFirstTime)
+                return;
+            IsMainFormActivatedFirstTime = false;
+            while (windowMarketWatch == null)
+                await Task.Delay(50);
+            ShowCompulsoryWindows();
+        }
+
         private void WindowMarketWatch_HandleCreated(object sender, EventArgs e)
         {
             if (AppControlBox.userSavedSettings.FontWindowSettings != null && AppControlBox.userSavedSettings.FontWindowSettings.Count > 1)

@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using global::MATS;
+using global::MATS.Classes;
+using global::MATS.Forms;
+using Xunit;
+
+namespace Tests.MATS
+{
+    /// <summary>The client's start against the stand-in broker server, which each test starts.</summary>
+    [Collection("UI")]
+    public class LoginTests : IDisposable
+    {
+        public static readonly string Data = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/BrokerServer/data"));
+        protected readonly BrokerServer.Server server;
+
+        public LoginTests()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = new BrokerServer.Server(port, Data);
+            server.Start();
+
+            // What MATS.settings.json gives, pointed at this server.
+            AppControlBox.BrokerCode = "000";
+            AppControlBox.ClientApplicationTheme = ApplicationTheme.MATS;
+            AppControlBox.ApplicationOrderMode = OrderMode.SOCKET;
+            AppControlBox.IsChinaBasedSystem = false;
+            AppControlBox.ServerURL = "http://127.0.0.1:" + port;
+            AppControlBox.DomainIP = "127.0.0.1";
+            AppControlBox.WindowMainForm = null;
+        }
+
+        public virtual void Dispose()
+        {
+            Ui.Run(() => { foreach (Form form in new FormCollectionCopy()) form.Dispose(); });
+            server.Stop();
+        }
+
+        class FormCollectionCopy : System.Collections.Generic.List<Form>
+        {
+            public FormCollectionCopy() { foreach (Form form in Application.OpenForms) Add(form); }
+        }
+
+        protected static FrmLoginForm Login(string userName, string password)
+        {
+            return Ui.Run(() =>
+            {
+                var form = new FrmLoginForm();
+                form.Show();
+                Ui.Field<TextBox>(form, "txbUserName").Text = userName;
+                Ui.Field<TextBox>(form, "txbPassword").Text = password;
+                Ui.Field<Button>(form, "btnLogin").PerformClick();
+                return form;
+            });
+        }
+
+        protected static MAINFORM WaitForMainForm(FrmLoginForm login)
+        {
+            Ui.WaitFor(() => AppControlBox.WindowMainForm != null && AppControlBox.WindowMainForm.Visible && !login.Visible);
+            return AppControlBox.WindowMainForm;
+        }
+
+        static string Status(FrmLoginForm form)
+        {
+            return Ui.Run(() => Ui.Field<Label>(form, "lblStatus").Text);
+        }
+
+        [Fact]
+        public void SampleUserReachesTheMainWindowWithItsIndexBarAndWindows()
+        {
+            MAINFORM main = WaitForMainForm(Login("trader1", "pass123"));
+
+            Label current = Ui.Field<Label>(main, "labelCurrentIndex");
+            Ui.WaitFor(() => current.Text == "45,000.00 ( 180.00 0.40% )");
+            Ui.WaitFor(() => main.windowMarketWatch != null && main.windowMarketWatch.Visible && AppControlBox.WindowMessageWindow.Visible
+                && AppControlBox.WindowMarketByOrder.Visible && AppControlBox.WindowMarketByPrice.Visible);
+            Assert.Equal(("2", "OPENED"), (AppControlBox.UserType, AppControlBox.MarketStatus));
+            Assert.Equal(new[] { "C100", "C200" }, AppControlBox.AccountUserCodes);
+            Assert.Equal("REG_HBL", AppControlBox.userSavedSettings.SymbolListMarketByOrder[0]);
+            Ui.Run(() => Assert.Equal("PVol: 365.00M", Ui.Field<Label>(main, "lblPreviousVolume").Text));
+        }
+
+        [Fact]
+        public void WrongPasswordShowsTheServersMessageAndAnEmptyOneIsRefused()
+        {
+            var form = Login("trader1", "wrong");
+            Ui.WaitFor(() => Status(form) == "Invalid user name or password.");
+
+            int sessions = server.Sessions.Count;
+            form = Login("trader1", "");
+            Assert.Equal("Please enter user name and password ...", Status(form));
+            Assert.Equal(sessions, server.Sessions.Count);
+        }
+
+        [Fact]
+        public void PasswordChangeIsCheckedOnTheFormAndWorksAtTheNextLogin()
+        {
+            var form = Login("trader2", "first123");
+            Ui.WaitFor(() => Status(form) == "Please change your password ...");
+
+            Ui.Run(() => { form.txbCurrentPassword.Text = "first123"; form.txbNewPassword.Text = "second456"; form.txbConfirmPassword.Text = "second457"; form.btnApply.PerformClick(); });
+            Assert.Equal("New password & confirm password should be same ...", Status(form));
+
+            Ui.Run(() => { form.txbConfirmPassword.Text = "second456"; form.btnApply.PerformClick(); });
+            Ui.WaitFor(() => Status(form) == "Password changed successfully." || !form.Visible);
+            WaitForMainForm(form);
+
+            AppControlBox.WindowMainForm = null;
+            WaitForMainForm(Login("trader2", "second456"));
+        }
+    }
+}
