@@ -1,7 +1,11 @@
 // Stand-in for the broker's servers, which are not part of this source: a small HTTP server on
 // 127.0.0.1 that answers the client's web calls from the data files beside it (data/users.json,
 // data/symbols.json, data/indices.json) and from each request, in the reply shapes of TalvoFen's
-// classes. It is no trading system: it keeps its state in memory for as long as it runs.
+// classes. Its feed side sends the server statuses, then each second the exchange statistics, the
+// total volume, the server time and the depth of every symbol over WebSocket (the ports that its
+// login reply names), and a quote of every symbol over TCP port 7777. Its prices start from the
+// data files and move a little at each tick. It is no trading system: it keeps its state in
+// memory for as long as it runs.
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -9,9 +13,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using TalvoFen.Classes;
+using WebSocketSharp;
 using WebSocketSharp.Server;
 
 namespace BrokerServer
@@ -25,8 +31,8 @@ namespace BrokerServer
 
     public class Symbol : SymbolsInfoData
     {
-        public double Close, Last;
-        public long Volume;
+        public double Close, Last, High, Low;
+        public long Volume, LastVolume, Trades;
     }
 
     public class IndexData
@@ -68,6 +74,12 @@ namespace BrokerServer
         public readonly List<string> TimeDifferences = new List<string>();
         private readonly HttpServer http;
         private readonly Dictionary<string, Func<Request, object>> routes;
+        /// <summary>WebSocket feeds on Port+1..Port+4: statistics and statuses, order book, price book, orders.</summary>
+        public readonly List<HttpServer> Feeds = new List<HttpServer>();
+        private readonly TcpListener quoteListener = new TcpListener(IPAddress.Loopback, 7777);
+        private readonly List<TcpClient> quoteClients = new List<TcpClient>();
+        private readonly Random random = new Random(7);
+        private Timer ticker;
 
         public Server(int port, string dataFolder)
         {
@@ -91,10 +103,161 @@ namespace BrokerServer
             http = new HttpServer(IPAddress.Loopback, port);
             http.OnPost += (s, e) => Answer(e);
             http.OnGet += (s, e) => Answer(e);
+            foreach (Symbol symbol in Symbols)
+            {
+                symbol.High = Math.Max(symbol.Last, symbol.Close);
+                symbol.Low = Math.Min(symbol.Last, symbol.Close);
+            }
+            for (int i = 1; i <= 4; i++)
+            {
+                HttpServer feed = new HttpServer(IPAddress.Loopback, port + i);
+                int kind = i;
+                feed.AddWebSocketService<FeedSession>("/", session => { session.Server = this; session.Kind = kind; });
+                Feeds.Add(feed);
+            }
         }
 
-        public void Start() { http.Start(); }
-        public void Stop() { http.Stop(); }
+        public void Start()
+        {
+            http.Start();
+            Feeds.ForEach(f => f.Start());
+            quoteListener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            quoteListener.Start();
+            new Thread(AcceptQuoteClients) { IsBackground = true }.Start();
+            ticker = new Timer(o => Tick(), null, 1000, 1000);
+        }
+
+        public void Stop()
+        {
+            ticker.Dispose();
+            DropQuoteFeed();
+            quoteListener.Stop();
+            Feeds.ForEach(f => f.Stop());
+            http.Stop();
+        }
+
+        /// <summary>Closes every TCP quote connection.</summary>
+        public void DropQuoteFeed()
+        {
+            lock (quoteClients)
+            {
+                quoteClients.ForEach(c => c.Close());
+                quoteClients.Clear();
+            }
+        }
+
+        private void AcceptQuoteClients()
+        {
+            try
+            {
+                while (true)
+                {
+                    TcpClient client = quoteListener.AcceptTcpClient();
+                    lock (quoteClients)
+                        quoteClients.Add(client);
+                    // The client's heartbeats ("0,HB") are read and dropped.
+                    new Thread(() => { try { while (client.GetStream().Read(new byte[256], 0, 256) > 0) { } } catch (Exception) { } }) { IsBackground = true }.Start();
+                }
+            }
+            catch (Exception)
+            {
+                // The listener was stopped.
+            }
+        }
+
+        /// <summary>One WebSocket link; a link without a session is closed.</summary>
+        public class FeedSession : WebSocketBehavior
+        {
+            public Server Server;
+            public int Kind;
+
+            protected override void OnOpen()
+            {
+                lock (Server)
+                {
+                    if (!Server.Sessions.ContainsKey(Context.QueryString["h"] ?? string.Empty))
+                    {
+                        Context.WebSocket.Close(CloseStatusCode.PolicyViolation, "No session");
+                        return;
+                    }
+                    if (Kind == 1)
+                    {
+                        Send(Frame("hf", "CONNECTED"));
+                        Send(Frame("hm", "CONNECTED"));
+                        Send(Frame("ht", Server.Market.MarketStatus));
+                    }
+                }
+            }
+        }
+
+        public static string Frame(string type, object data)
+        {
+            return JsonConvert.SerializeObject(new { t = type, d = data });
+        }
+
+        static string F(double value) { return value.ToString("0.00", CultureInfo.InvariantCulture); }
+
+        /// <summary>Moves every price and index a little from its last value and sends the feeds.</summary>
+        private void Tick()
+        {
+            List<string> statistics = new List<string>(), orderBooks = new List<string>(), priceBooks = new List<string>(), quotes = new List<string>();
+            lock (this)
+            {
+                foreach (Symbol s in Symbols)
+                {
+                    s.Last = Math.Max(0.01, Math.Round(s.Last + (random.Next(21) - 10) * 0.05, 2));
+                    s.High = Math.Max(s.High, s.Last);
+                    s.Low = Math.Min(s.Low, s.Last);
+                    s.LastVolume = s.LOT_SIZE * (1 + random.Next(10));
+                    s.Volume += s.LastVolume;
+                    s.Trades++;
+                    quotes.Add(Frame("mf", Quote(s)));
+                    var bids = Enumerable.Range(1, 5).Select(i => new { Price = F(s.Last - 0.05 * i), Volume = (s.LOT_SIZE * (i + random.Next(10))).ToString(), No = s.ITEM_SYMBOL + "B" + i }).ToList();
+                    var asks = Enumerable.Range(1, 5).Select(i => new { Price = F(s.Last + 0.05 * i), Volume = (s.LOT_SIZE * (i + random.Next(10))).ToString(), No = s.ITEM_SYMBOL + "S" + i }).ToList();
+                    orderBooks.Add(Frame("mo", new object[] { s.ITEM_SYMBOL, s.MKT_TYPE, new[] { bids.Select(b => new[] { b.Price, b.Volume, "", b.No }), asks.Select(a => new[] { a.Price, a.Volume, "", a.No }) } }));
+                    priceBooks.Add(Frame("mp", new object[] { s.ITEM_SYMBOL, s.MKT_TYPE, new[] { bids.Select(b => new[] { "", b.Volume, b.Price }), asks.Select(a => new[] { "", a.Volume, a.Price }) } }));
+                }
+                foreach (IndexData index in Market.Indices.Values)
+                {
+                    index.Current = Math.Round(index.Current * (1 + (random.Next(21) - 10) / 20000.0), 2);
+                    index.High = Math.Max(index.High, index.Current);
+                    index.Low = Math.Min(index.Low, index.Current);
+                    index.Volume += random.Next(100000);
+                }
+                string adv = Symbols.Count(s => s.Last > s.Close).ToString(), dec = Symbols.Count(s => s.Last < s.Close).ToString(), unc = Symbols.Count(s => s.Last == s.Close).ToString();
+                statistics.Add(Frame("es", DateTime.Now.ToString("HHmmssfff") + adv + ";" + dec + ";" + unc + ";" + Symbols.Count + ";" + string.Join("$", Market.Indices.Select(i =>
+                    i.Key + ";" + F(i.Value.Current) + ";" + i.Value.Volume + ";" + F(i.Value.Value) + ";" + F(i.Value.High) + ";" + F(i.Value.Low) + ";" + F(i.Value.Current - i.Value.PreviousClose))) + "$"));
+                statistics.Add(Frame("tv", new[] { Symbols.Sum(s => s.Volume).ToString(), adv, dec, unc }));
+                statistics.Add(Frame("st", new { dateTime = Now, time = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds }));
+            }
+            Broadcast(1, statistics);
+            Broadcast(2, orderBooks);
+            Broadcast(3, priceBooks);
+            byte[] bytes = Encoding.UTF8.GetBytes(string.Concat(quotes));
+            lock (quoteClients)
+            {
+                foreach (TcpClient client in quoteClients.ToList())
+                {
+                    try { client.GetStream().Write(bytes, 0, bytes.Length); }
+                    catch (Exception) { quoteClients.Remove(client); }
+                }
+            }
+        }
+
+        /// <summary>The 24 quote fields of the market feed.</summary>
+        public static string[] Quote(Symbol s)
+        {
+            return new[] { s.ITEM_SYMBOL, s.MKT_TYPE, "O", "", (s.LOT_SIZE * 10).ToString(), F(s.Last - 0.05), F(s.Last + 0.05), (s.LOT_SIZE * 12).ToString(),
+                F(s.Last), s.LastVolume.ToString(), DateTime.Now.ToString("HH:mm:ss"), F(s.Close), s.Last > s.Close ? "U" : s.Last < s.Close ? "D" : "N",
+                F((s.High + s.Low) / 2), F(s.High), F(s.Low), F(s.Last - s.Close), s.Volume.ToString(), s.Trades.ToString(), F(s.Close),
+                (s.LOT_SIZE * 40).ToString(), F(s.Last - 0.10), F(s.Last + 0.10), (s.LOT_SIZE * 45).ToString() };
+        }
+
+        public void Broadcast(int kind, IEnumerable<string> frames)
+        {
+            foreach (string frame in frames)
+                Feeds[kind - 1].WebSocketServices["/"].Sessions.Broadcast(frame);
+        }
 
         public static string Now { get { return DateTime.Now.ToString("dd-MM-yyyy hh:mm:ss tt", CultureInfo.InvariantCulture); } }
 
@@ -143,7 +306,7 @@ namespace BrokerServer
                 aData = new LoginInfoData
                 {
                     userId = user.UserName, userType = user.UserType, promptId = user.PromptId, mktStat = Market.MarketStatus, serverName = "STAND-IN",
-                    aClients = user.Clients, scHash = token, socketServerAddr = "127.0.0.1", aLsnrPorts = new List<string>(), pingSec = 30, sessionValidity = 480
+                    aClients = user.Clients, scHash = token, socketServerAddr = "127.0.0.1", aLsnrPorts = Feeds.Select(f => f.Port.ToString()).ToList(), pingSec = 30, sessionValidity = 480
                 }
             };
         }

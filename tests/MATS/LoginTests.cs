@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -10,19 +11,22 @@ using Xunit;
 
 namespace Tests.MATS
 {
-    /// <summary>The client's start against the stand-in broker server, which each test starts.</summary>
-    [Collection("UI")]
-    public class LoginTests : IDisposable
+    /// <summary>
+    /// A stand-in broker server started for one test, with AppControlBox set as the client's
+    /// settings file would set it; disposing closes every window and stops the server.
+    /// </summary>
+    public class StandIn : IDisposable
     {
         public static readonly string Data = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/BrokerServer/data"));
-        protected readonly BrokerServer.Server server;
+        public readonly BrokerServer.Server server;
 
-        public LoginTests()
+        public StandIn()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            // The server takes five ports in a row, below the range the system gives out for
+            // outgoing connections.
+            int port = 20000;
+            while (!Enumerable.Range(port, 5).All(Free))
+                port = 20000 + new Random().Next(2000) * 5;
             server = new BrokerServer.Server(port, Data);
             server.Start();
 
@@ -36,18 +40,28 @@ namespace Tests.MATS
             AppControlBox.WindowMainForm = null;
         }
 
-        public virtual void Dispose()
+        static bool Free(int port)
         {
-            Ui.Run(() => { foreach (Form form in new FormCollectionCopy()) form.Dispose(); });
+            try
+            {
+                var probe = new TcpListener(IPAddress.Loopback, port);
+                probe.Start();
+                probe.Stop();
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public void Dispose()
+        {
+            Ui.Run(() => { foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose(); });
             server.Stop();
         }
 
-        class FormCollectionCopy : System.Collections.Generic.List<Form>
-        {
-            public FormCollectionCopy() { foreach (Form form in Application.OpenForms) Add(form); }
-        }
-
-        protected static FrmLoginForm Login(string userName, string password)
+        public static FrmLoginForm Login(string userName, string password)
         {
             return Ui.Run(() =>
             {
@@ -60,17 +74,22 @@ namespace Tests.MATS
             });
         }
 
-        protected static MAINFORM WaitForMainForm(FrmLoginForm login)
+        public static MAINFORM WaitForMainForm(FrmLoginForm login)
         {
             Ui.WaitFor(() => AppControlBox.WindowMainForm != null && AppControlBox.WindowMainForm.Visible && !login.Visible);
             return AppControlBox.WindowMainForm;
         }
 
-        static string Status(FrmLoginForm form)
+        public static string Status(FrmLoginForm form)
         {
             return Ui.Run(() => Ui.Field<Label>(form, "lblStatus").Text);
         }
+    }
 
+    /// <summary>The client's start against the stand-in broker server.</summary>
+    [Collection("UI")]
+    public class LoginTests : StandIn
+    {
         [Fact]
         public void SampleUserReachesTheMainWindowWithItsIndexBarAndWindows()
         {

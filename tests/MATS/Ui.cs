@@ -40,12 +40,12 @@ namespace Tests.MATS
         }
 
         /// <summary>Waits until the condition, read on the UI thread, holds.</summary>
-        public static void WaitFor(Func<bool> condition, int milliseconds = 15000)
+        public static void WaitFor(Func<bool> condition, int milliseconds = 15000, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             var deadline = DateTime.Now.AddMilliseconds(milliseconds);
             while (!Run(condition))
             {
-                Assert.True(DateTime.Now < deadline, "timed out waiting for the UI");
+                Assert.True(DateTime.Now < deadline, "timed out waiting for the UI at line " + line);
                 Thread.Sleep(50);
             }
         }

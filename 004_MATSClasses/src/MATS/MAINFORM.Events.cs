@@ -15,6 +15,7 @@ namespace MATS
         /// <summary>Display texts of each index of the indices bar, by index code.</summary>
         private readonly Dictionary<string, CustomPSXIndices> PSXIndices = new Dictionary<string, CustomPSXIndices>();
         private readonly object lockLogoutSummaryWindow = new object();
+        private TCPClient quoteFeed = null;
 
         #region Methods
 
@@ -56,6 +57,46 @@ namespace MATS
             }
         }
 
+        /// <summary>
+        /// Opens one feed connection, with its own parser, for each listener port of the login
+        /// reply (in order: market feed and statistics, order book, price book, orders) and hands
+        /// what each carries to the main window.
+        /// </summary>
+        private void ConnectFeeds()
+        {
+            dynamicSocketParser = new List<DranevexSocketParser>();
+            dynamicSocketConnections = new List<WebSocketConnection>();
+            foreach (string port in AppControlBox.ListenerPorts ?? new List<string>())
+            {
+                DranevexSocketParser parser = new DranevexSocketParser("WS" + port, AppControlBox.IsChinaBasedSystem);
+                parser.OnParsedExchangeStatistics += (s, e) => ProcessExchangeStatisticsFeed(e.ParsedData);
+                parser.OnParsedTotalMarketVolume += (s, e) => { SetTotalMarketVolume(e.TotalMarketVolume); UpdateSymbolsInfo(e.Advance, e.Decline, e.Unchanged); };
+                parser.OnParsedMarketByOrder += (s, e) => MarketByOrderFeedHandler(e.ParsedData);
+                parser.OnParsedMarketByPrice += (s, e) => MarketByPriceFeedHandler(e.ParsedData);
+                parser.OnParsedFeedServerStatus += (s, e) => { SetStatus('F', e.msg); if (e.msg == "CONNECTED") GetMarketDepthSymbols(); };
+                parser.OnParsedMessageServerStatus += (s, e) => SetStatus('S', e.msg);
+                parser.OnParsedTradingSessionStatus += (s, e) => SetStatus('M', e.msg);
+                parser.OnParsedUpdateRequestToken += (s, e) => UpdateWebSocketConnectionHostURL(e.msg);
+                parser.OnParsedServerTime += (s, e) => SetServerTime(e.ParsedData.d.dateTime);
+                parser.OnParsedCapLockAlert += (s, e) => AppControlBox.WindowMessageWindow.AddActivityMessage(e.ParsedData.symbol + " " + e.ParsedData.text, AppConstants.RMMessageB, AppConstants.RMMessageF, true, false);
+                dynamicSocketParser.Add(parser);
+                dynamicSocketConnections.Add(new WebSocketConnection("ws://" + AppControlBox.SocketServerAddress + ":" + port, AppControlBox.SessionToken, parser));
+            }
+            int last = dynamicSocketConnections.Count - 1;
+            socketIndexMF = 0;
+            socketIndexMBO = Math.Min(1, last);
+            socketIndexMBP = Math.Min(2, last);
+            socketIndexPM = Math.Min(3, last);
+        }
+
+        /// <summary>Keeps the server's clock: the offset from this PC, shown in the toolbar.</summary>
+        private void SetServerTime(string serverDateTime)
+        {
+            AppControlBox.CurrentServerDate2 = serverDateTime;
+            tsClientServeDifference = DateTime.Now - DateTime.ParseExact(serverDateTime, "dd-MM-yyyy hh:mm:ss tt", null);
+            BeginInvoke(new Action(() => tslCurrentServerTime.Text = (DateTime.Now - tsClientServeDifference).ToString("HH:mm:ss")));
+        }
+
         /// <summary>The market feed link dropped: the feed shows Offline.</summary>
         public void NewtorkDisconnection()
         {
@@ -79,10 +120,14 @@ namespace MATS
             while (windowMarketWatch == null)
                 await Task.Delay(50);
             ShowCompulsoryWindows();
+            ConnectFeeds();
         }
 
+        /// <summary>The market watch can take quotes now: its font is set and the quote feed starts once.</summary>
         private void WindowMarketWatch_HandleCreated(object sender, EventArgs e)
         {
+            if (quoteFeed == null)
+                quoteFeed = new TCPClient();
             if (AppControlBox.userSavedSettings.FontWindowSettings != null && AppControlBox.userSavedSettings.FontWindowSettings.Count > 1)
                 windowMarketWatch.Font = AppControlBox.userSavedSettings.FontWindowSettings[1];
         }

@@ -37,6 +37,10 @@ namespace MATS.Forms
             {
                 DataGridView grid = OrdersLogForm.CreateGrid("dgvcMarket|Market", "dgvcScrip|Symbol", "dgvcBidVolume|Bid Vol", "dgvcBid|Bid", "dgvcAsk|Ask",
                     "dgvcAskVolume|Ask Vol", "dgvcLast|Last", "dgvcLastVolume|Last Vol", "dgvcChange|Change", "dgvcHigh|High", "dgvcLow|Low", "dgvcVolume|Volume");
+                foreach (string price in new[] { "dgvcBid", "dgvcAsk", "dgvcLast", "dgvcChange", "dgvcHigh", "dgvcLow" })
+                    grid.Columns[price].DefaultCellStyle = DefaultSettings.GetPriceCellStyle();
+                foreach (string volume in new[] { "dgvcBidVolume", "dgvcAskVolume", "dgvcLastVolume", "dgvcVolume" })
+                    grid.Columns[volume].DefaultCellStyle = DefaultSettings.GetVolumeCellStyle();
                 grid.ContextMenuStrip = menu;
                 grid.CellMouseDoubleClick += (s, e) => OnMouseDoubleClickRequest?.Invoke(this, EventArgs.Empty);
                 if (profiles[i] != null)
