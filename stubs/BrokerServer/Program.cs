@@ -4,7 +4,9 @@
 // classes. Its feed side sends the server statuses, then each second the exchange statistics, the
 // total volume, the server time and the depth of every symbol over WebSocket (the ports that its
 // login reply names), and a quote of every symbol over TCP port 7777. Its prices start from the
-// data files and move a little at each tick. It is no trading system: it keeps its state in
+// data files and move a little at each tick. It takes orders on the fourth WebSocket port and
+// through the web service, keeps the open ones, answers each (queued, changed, cancelled, or
+// rejected with a reason) and fills a buy at or above the ask, a sell at or below the bid. It is no trading system: it keeps its state in
 // memory for as long as it runs.
 using Newtonsoft.Json;
 using System;
@@ -70,6 +72,12 @@ namespace BrokerServer
         public readonly List<Symbol> Symbols;
         public readonly MarketData Market;
         public readonly Dictionary<string, User> Sessions = new Dictionary<string, User>();
+        /// <summary>Open orders by house order id, and the user of each.</summary>
+        public readonly Dictionary<string, OrderFixResponse> OpenOrders = new Dictionary<string, OrderFixResponse>();
+        private readonly Dictionary<string, User> orderOwners = new Dictionary<string, User>();
+        /// <summary>The orders link of each user, by WebSocket session id.</summary>
+        public readonly Dictionary<string, User> orderLinks = new Dictionary<string, User>();
+        private int orderNumber = 0;
         /// <summary>Each local time difference a client reported, as "user secDif curUtc".</summary>
         public readonly List<string> TimeDifferences = new List<string>();
         private readonly HttpServer http;
@@ -99,6 +107,9 @@ namespace BrokerServer
                 { "/api/clientCodes", r => new ClientCodes { success = true, aData = r.User.Clients } },
                 { "/api/changePassword", ChangePassword },
                 { "/api/localTimeDiff", LocalTimeDiff },
+                { "/api/newOrder", r => ApiOrder(r, "pushOrder") },
+                { "/api/cancelOrder", r => ApiOrder(r, "cancelOrder") },
+                { "/api/changeOrder", r => ApiOrder(r, "changeOrder") },
             };
             http = new HttpServer(IPAddress.Loopback, port);
             http.OnPost += (s, e) => Answer(e);
@@ -180,6 +191,8 @@ namespace BrokerServer
                         Context.WebSocket.Close(CloseStatusCode.PolicyViolation, "No session");
                         return;
                     }
+                    if (Kind == 4)
+                        Server.orderLinks[ID] = Server.Sessions[Context.QueryString["h"]];
                     if (Kind == 1)
                     {
                         Send(Frame("hf", "CONNECTED"));
@@ -188,6 +201,118 @@ namespace BrokerServer
                     }
                 }
             }
+
+            /// <summary>Orders: {"t":action,"d":{fields}}.</summary>
+            protected override void OnMessage(MessageEventArgs e)
+            {
+                if (Kind != 4)
+                    return;
+                var message = JsonConvert.DeserializeObject<Dictionary<string, object>>(e.Data);
+                var fields = ((Newtonsoft.Json.Linq.JObject)message["d"]).ToObject<Dictionary<string, string>>();
+                lock (Server)
+                {
+                    User user = Server.orderLinks[ID];
+                    string error = Server.TakeOrder(user, (string)message["t"], fields);
+                    if (error != null)
+                        Server.SendOrderReply(user, "mr", new OrderRejectResponseData { HOUSE_ORDER_ID = fields.ContainsKey("41") ? fields["41"] : string.Empty, msg = error });
+                }
+            }
+        }
+
+        /// <summary>An order through the web service: the same rules, answered with an OrderMsg.</summary>
+        private object ApiOrder(Request r, string action)
+        {
+            string error = TakeOrder(r.User, action, r.Form);
+            return new OrderMsg { success = error == null, msg = error ?? "Order accepted.", ordKey = r.Field("ordHash"), dateTime = Now };
+        }
+
+        /// <summary>Carries out one order action; gives the reason when it is refused.</summary>
+        public string TakeOrder(User user, string action, Dictionary<string, string> f)
+        {
+            Func<string, string> field = k => f.ContainsKey(k) ? f[k] : string.Empty;
+            if (action == "ordKey")
+                return null;
+            if (action == "pushOrder" || action == "pushSLO" || action == "pushNdmOrder")
+            {
+                bool ndm = action == "pushNdmOrder";
+                string symbol = field(ndm ? "symbol" : "55"), market = ndm ? "REG" : field("143");
+                int volume;
+                double price;
+                int.TryParse(field(ndm ? "vol" : "38"), out volume);
+                double.TryParse(field(ndm ? "price" : "44"), NumberStyles.Float, CultureInfo.InvariantCulture, out price);
+                if (!Symbols.Any(s => s.ITEM_SYMBOL == symbol && s.MKT_TYPE == market))
+                    return "Order rejected: unknown symbol " + market + " " + symbol + ".";
+                if (volume <= 0)
+                    return "Order rejected: volume must be more than zero.";
+                orderNumber++;
+                OrderFixResponse order = new OrderFixResponse
+                {
+                    HOUSE_ORDER_ID = "H" + orderNumber, EXCH_ORDER_ID = "E" + orderNumber, CLIENT_CODE = field(ndm ? "clientCode" : "1"), MARKET_TYPE = market,
+                    SECURITY_SYMBOL = symbol, ORDER_SIDE = field(ndm ? "ordSide" : "54"), ORDERED_QTY = volume, REMAINING_QTY = volume, ORDER_PRICE = price,
+                    ORDER_TYPE = action == "pushSLO" ? "4" : field("40"), ORDER_TIME = DateTime.Now.ToString("HH:mm:ss"), ordHash = field("ordHash"), orderStatus = "0", type = "0",
+                    TrdRptType = ndm ? field("repType") : null, TrdRptRefId = ndm ? field("refId") : null
+                };
+                double.TryParse(field("99"), NumberStyles.Float, CultureInfo.InvariantCulture, out order.ORDER_STOP_PRICE);
+                OpenOrders[order.HOUSE_ORDER_ID] = order;
+                orderOwners[order.HOUSE_ORDER_ID] = user;
+                SendOrderReply(user, "pm", order);
+                Match(order);
+                return null;
+            }
+
+            OrderFixResponse open = OpenOrders.Values.FirstOrDefault(o => o.HOUSE_ORDER_ID == field(action == "changeOrder" ? "orderId" : "41") || o.EXCH_ORDER_ID == field("37"));
+            if (open == null || orderOwners[open.HOUSE_ORDER_ID] != user)
+                return "Order rejected: no open order " + field(action == "changeOrder" ? "orderId" : "41") + ".";
+            if (action == "cancelOrder")
+            {
+                OpenOrders.Remove(open.HOUSE_ORDER_ID);
+                open.orderStatus = open.type = "4";
+                SendOrderReply(user, "pm", open);
+                return null;
+            }
+            if (action == "changeOrder")
+            {
+                int volume;
+                int.TryParse(field("newVol"), out volume);
+                if (volume <= 0)
+                    return "Order rejected: volume must be more than zero.";
+                double.TryParse(field("newPrice"), NumberStyles.Float, CultureInfo.InvariantCulture, out open.ORDER_PRICE);
+                open.ORDERED_QTY = open.REMAINING_QTY = volume;
+                open.orderStatus = open.type = "5";
+                SendOrderReply(user, "pm", open);
+                Match(open);
+                return null;
+            }
+            return "Unknown order action " + action + ".";
+        }
+
+        /// <summary>
+        /// Fills an open order that meets the market: a buy at or above the ask, a sell at or below
+        /// the bid; a stop-loss order waits until the price reaches its stop.
+        /// </summary>
+        private void Match(OrderFixResponse order)
+        {
+            Symbol s = Symbols.First(x => x.ITEM_SYMBOL == order.SECURITY_SYMBOL && x.MKT_TYPE == order.MARKET_TYPE);
+            bool buy = order.ORDER_SIDE == "1";
+            if (order.ORDER_TYPE == "4" && (buy ? s.Last < order.ORDER_STOP_PRICE : s.Last > order.ORDER_STOP_PRICE))
+                return;
+            double ask = Math.Round(s.Last + 0.05, 2), bid = Math.Round(s.Last - 0.05, 2);
+            if (buy ? order.ORDER_PRICE < ask : order.ORDER_PRICE > bid)
+                return;
+            OpenOrders.Remove(order.HOUSE_ORDER_ID);
+            order.FILLED_QTY = order.OrderCumQty = order.REMAINING_QTY;
+            order.REMAINING_QTY = 0;
+            order.ORDER_LAST_PRICE = buy ? ask : bid;
+            order.ticketNo = "T" + order.EXCH_ORDER_ID.Substring(1);
+            order.orderStatus = order.type = "2";
+            s.Volume += order.FILLED_QTY;
+            SendOrderReply(orderOwners[order.HOUSE_ORDER_ID], "pm", order);
+        }
+
+        public void SendOrderReply(User user, string type, object data)
+        {
+            foreach (var link in orderLinks.Where(l => l.Value == user).ToList())
+                Feeds[3].WebSocketServices["/"].Sessions.SendTo(Frame(type, data), link.Key);
         }
 
         public static string Frame(string type, object data)
@@ -217,6 +342,8 @@ namespace BrokerServer
                     orderBooks.Add(Frame("mo", new object[] { s.ITEM_SYMBOL, s.MKT_TYPE, new[] { bids.Select(b => new[] { b.Price, b.Volume, "", b.No }), asks.Select(a => new[] { a.Price, a.Volume, "", a.No }) } }));
                     priceBooks.Add(Frame("mp", new object[] { s.ITEM_SYMBOL, s.MKT_TYPE, new[] { bids.Select(b => new[] { "", b.Volume, b.Price }), asks.Select(a => new[] { "", a.Volume, a.Price }) } }));
                 }
+                foreach (OrderFixResponse order in OpenOrders.Values.ToList())
+                    Match(order);
                 foreach (IndexData index in Market.Indices.Values)
                 {
                     index.Current = Math.Round(index.Current * (1 + (random.Next(21) - 10) / 20000.0), 2);

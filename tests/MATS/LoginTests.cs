@@ -57,6 +57,8 @@ namespace Tests.MATS
 
         public void Dispose()
         {
+            if (AppControlBox.WindowMainForm != null)
+                AppControlBox.WindowMainForm.CloseAllWebSocketConnections();
             Ui.Run(() => { foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose(); });
             server.Stop();
         }

@@ -8,5 +8,6 @@ namespace TalvoFen.Classes
 
     public class BusinessRejectMessageRecord
     {
+        public string msg;
     }
 }

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using MATS.Classes;
 using MATS.Forms;
+using TalvoFen.Classes;
 using TalvoFen.Parser;
 using TalvoFen.Settings;
 
@@ -79,6 +81,11 @@ namespace MATS
                 parser.OnParsedUpdateRequestToken += (s, e) => UpdateWebSocketConnectionHostURL(e.msg);
                 parser.OnParsedServerTime += (s, e) => SetServerTime(e.ParsedData.d.dateTime);
                 parser.OnParsedCapLockAlert += (s, e) => AppControlBox.WindowMessageWindow.AddActivityMessage(e.ParsedData.symbol + " " + e.ParsedData.text, AppConstants.RMMessageB, AppConstants.RMMessageF, true, false);
+                parser.OnParsedOrderMessage += (s, e) => OrderMessageHandler(e.ParsedData);
+                parser.OnParsedOrderSocketResponse += (s, e) => { if (!e.ParsedData.success) OrderText(e.ParsedData.msg); };
+                parser.OnParsedOrderReject += (s, e) => { RejectedOrdersHandling(e.ParsedData.HOUSE_ORDER_ID); OrderText(e.ParsedData.msg); };
+                parser.OnParsedOrderFailure += (s, e) => OrderText(e.msg);
+                parser.OnBusinessRejectMessage += (s, e) => OrderText(e.ParsedData.msg);
                 dynamicSocketParser.Add(parser);
                 dynamicSocketConnections.Add(new WebSocketConnection("ws://" + AppControlBox.SocketServerAddress + ":" + port, AppControlBox.SessionToken, parser));
             }
@@ -87,6 +94,70 @@ namespace MATS
             socketIndexMBO = Math.Min(1, last);
             socketIndexMBP = Math.Min(2, last);
             socketIndexPM = Math.Min(3, last);
+            if (last >= 0)
+                AppControlBox.OrderSocketConnection = AppControlBox.OrderSLOSocketConnection = dynamicSocketConnections[socketIndexPM];
+        }
+
+        private void OrderText(string text)
+        {
+            AppControlBox.WindowMessageWindow.AddActivityMessage(text, AppConstants.RMMessageB, AppConstants.RMMessageF, true, true);
+        }
+
+        /// <summary>
+        /// Hands an order message to the log windows by its status (FIX 39: 0 queued, 1 partly
+        /// filled, 2 filled, 4 cancelled, 5 changed, 8 rejected) and reports it; a negotiated deal
+        /// (a trade report) goes to the negotiated-deal windows.
+        /// </summary>
+        private void OrderMessageHandler(OrderFixResponse order)
+        {
+            string status;
+            if (!string.IsNullOrEmpty(order.TrdRptType))
+            {
+                status = "Negotiated deal";
+                if (order.orderStatus == "4")
+                    ClearNDMCancelledOrder(order.EXCH_ORDER_ID);
+                else if (AppControlBox.AccountUserCodes.Contains(order.CLIENT_CODE))
+                    AddNDMOrder(order);
+                else
+                    AddRemoveNDMOpenRequests(order.TrdRptStatus == "0" ? OperationMode.Add : OperationMode.Remove, order);
+            }
+            else
+            {
+                switch (order.orderStatus)
+                {
+                    case "0":
+                        status = "Queued";
+                        AddQueueOrdersOutstandingWindow(order, status);
+                        break;
+                    case "1":
+                        status = "Partially Filled";
+                        AddQueueOrdersOutstandingWindow(order, status);
+                        windowTradeLogs.AddTrade(order);
+                        break;
+                    case "2":
+                        status = "Filled";
+                        ClearCancelledOrder(order.EXCH_ORDER_ID, order.HOUSE_ORDER_ID, true);
+                        windowTradeLogs.AddTrade(order);
+                        break;
+                    case "4":
+                        status = "Cancelled";
+                        ClearCancelledOrder(order.EXCH_ORDER_ID, order.HOUSE_ORDER_ID, true);
+                        break;
+                    case "5":
+                        status = "Changed";
+                        AddChangeOrderOutstandingWindow(order);
+                        break;
+                    case "8":
+                        status = "Rejected";
+                        RejectedOrdersHandling(order.HOUSE_ORDER_ID);
+                        break;
+                    default:
+                        status = "Status " + order.orderStatus;
+                        break;
+                }
+            }
+            OrderText(status + ": " + order.HOUSE_ORDER_ID + " " + order.SECURITY_SYMBOL + " " + (order.orderStatus == "2" ? order.FILLED_QTY + " @ " + order.ORDER_LAST_PRICE : order.ORDERED_QTY + " @ " + order.ORDER_PRICE)
+                + (string.IsNullOrEmpty(order.msg) ? string.Empty : " " + order.msg));
         }
 
         /// <summary>Keeps the server's clock: the offset from this PC, shown in the toolbar.</summary>
@@ -322,16 +393,22 @@ namespace MATS
             synchronizationContext.Post(o => windowActivityLogs.SetActivityLogs(e.ParsedData.aData), null);
         }
 
+        /// <summary>The order clicked is the one the cancel and change tickets act on.</summary>
         private void DgvOutStandingLogs_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            if (e.RowIndex >= 0)
-                windowOutstandingLogs.dgvOutStandingLogs.Rows[e.RowIndex].Selected = true;
+            if (e.RowIndex < 0)
+                return;
+            OrderFixResponse order = (OrderFixResponse)windowOutstandingLogs.dgvOutStandingLogs.Rows[e.RowIndex].Tag;
+            cancelOrderWindow.SetOrder(order);
+            changeOrderWindow.SetOrder(order);
         }
 
         private void DgvOutStandingLogs_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            if (e.RowIndex >= 0)
-                ActivateOrShowWindow(changeOrderWindow);
+            if (e.RowIndex < 0)
+                return;
+            DgvOutStandingLogs_CellMouseClick(sender, e);
+            ShowTicket(changeOrderWindow);
         }
 
         private void ComboBoxIndices_SelectedIndexChanged(object sender, EventArgs e)
@@ -385,6 +462,49 @@ namespace MATS
         private void CWRequest_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowCashWithDrawalRequest, "FrmCashWithdrawalRequest"); }
         private void ShortCutKeys_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowShortcutKeys, "FrmShortcutKeys"); }
         private void Reports_Click(object sender, EventArgs e) { ShowCloseableFormWindow(windowReports, "FrmReports"); }
+        private void BuyOrder_Click(object sender, EventArgs e) { ShowOrderWindow("1", "BUY", "Buy Order"); }
+        private void SellOrder_Click(object sender, EventArgs e) { ShowOrderWindow("2", "SELL", "Sell Order"); }
+        private void ShortSellOrder_Click(object sender, EventArgs e) { ShowOrderWindow("5", "SHORT SELL", "Short Sell Order"); }
+        private void LeverageBuyOrder_Click(object sender, EventArgs e) { ShowOrderWindow("1", "LBUY", "Leverage Buy Order"); }
+        private void LeverageSellOrder_Click(object sender, EventArgs e) { ShowOrderWindow("2", "LSELL", "Leverage Sell Order"); }
+        private void CancelOrder_Click(object sender, EventArgs e) { ShowTicket(cancelOrderWindow); }
+        private void ChangeOrder_Click(object sender, EventArgs e) { ShowTicket(changeOrderWindow); }
+        private void NDMBuyOrder_Click(object sender, EventArgs e) { ShowNDMOrderWindow("1", "Negotiated Deal - Buy"); }
+        private void NDMSellOrder_Click(object sender, EventArgs e) { ShowNDMOrderWindow("2", "Negotiated Deal - Sell"); }
+
+        private void ShowOrderWindow(string side, string houseOrderSide, string caption)
+        {
+            orderWindow.SetOrderSide(side, houseOrderSide, caption);
+            ShowTicket(orderWindow);
+        }
+
+        /// <summary>Order tickets hide when sent or closed, so they are shown again each time.</summary>
+        private static void ShowTicket(Form ticket)
+        {
+            ticket.Show();
+            ticket.Activate();
+        }
+
+        private void ShowNDMOrderWindow(string side, string caption)
+        {
+            if (NDMOrderWindow == null)
+            {
+                NDMOrderWindow = new FrmNDMOrder();
+                SetDefaultProperties(NDMOrderWindow);
+            }
+            NDMOrderWindow.SetOrderSide(side, caption);
+            ShowTicket(NDMOrderWindow);
+        }
+
+        private void NDMOutstanding_Click(object sender, EventArgs e)
+        {
+            if (NDMOutStandingLogsWindow == null || NDMOutStandingLogsWindow.IsDisposed)
+            {
+                NDMOutStandingLogsWindow = new FrmNDMOutStandingLogs();
+                SetDefaultProperties(NDMOutStandingLogsWindow);
+            }
+            ActivateOrShowWindow(NDMOutStandingLogsWindow);
+        }
 
         #endregion
     }

@@ -54,6 +54,7 @@ namespace MATS.Forms
             OnWindowThread(() =>
             {
                 DataGridViewRow row = FindRow("dgvcHouseOrderId", order.HOUSE_ORDER_ID) ?? dgvOrders.Rows[dgvOrders.Rows.Add()];
+                row.Tag = order;
                 row.SetValues(order.HOUSE_ORDER_ID, order.EXCH_ORDER_ID, order.CLIENT_CODE, order.MARKET_TYPE, order.SECURITY_SYMBOL, order.ORDER_SIDE,
                     order.ORDERED_QTY, order.ORDER_PRICE, order.REMAINING_QTY, status, order.ORDER_TIME);
             });

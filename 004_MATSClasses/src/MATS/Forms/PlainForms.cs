@@ -6,24 +6,6 @@ namespace MATS.Forms
     // Windows that the client constructs or declares but whose contents are not in the source:
     // each is a plain window with its name and title.
 
-    public class FrmCancelOrder : Form
-    {
-        public FrmCancelOrder()
-        {
-            Name = "FrmCancelOrder";
-            Text = "Cancel Order";
-        }
-    }
-
-    public class FrmChangeOrder : Form
-    {
-        public FrmChangeOrder()
-        {
-            Name = "FrmChangeOrder";
-            Text = "Change Order";
-        }
-    }
-
     public class FrmExposureWatchTC : Form
     {
         public FrmExposureWatchTC()
@@ -213,15 +195,6 @@ namespace MATS.Forms
         }
     }
 
-    public class FrmNDMOrder : Form
-    {
-        public FrmNDMOrder()
-        {
-            Name = "FrmNDMOrder";
-            Text = "Negotiated Deal Order";
-        }
-    }
-
     public class FrmNDMSummary : Form
     {
         public FrmNDMSummary()
@@ -354,15 +327,6 @@ namespace MATS.Forms
         {
             Name = "FrmReports";
             Text = "Reports";
-        }
-    }
-
-    public class FrmOrder : Form
-    {
-        public FrmOrder(FrmMarketWatch marketWatch)
-        {
-            Name = "FrmOrder";
-            Text = "Order";
         }
     }
 
