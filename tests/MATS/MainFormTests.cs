@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using global::MATS;
 using global::MATS.Classes;
+using global::MATS.Forms;
 using TalvoFen.Classes;
 using Xunit;
 
@@ -68,8 +69,8 @@ namespace Tests.MATS
                 Ui.Run(() => form.SetStatusSync('F', "CONNECTED"));
                 Ui.Run(() => Assert.Equal(("Online", Color.Green), (feed.Text, feed.ForeColor)));
 
-                Ui.WaitFor(() => AppControlBox.WindowOutstandingLogs != null);
-                DataGridView grid = AppControlBox.WindowOutstandingLogs.dgvOutStandingLogs;
+                Ui.WaitFor(() => Ui.Field<FrmOutStandingLogsIM>(form, "windowOutstandingLogs") != null);
+                DataGridView grid = Ui.Field<FrmOutStandingLogsIM>(form, "windowOutstandingLogs").dgvOutStandingLogs;
                 var order = new OrderFixResponse { HOUSE_ORDER_ID = "H1", EXCH_ORDER_ID = "E1", SECURITY_SYMBOL = "OGDC", ORDERED_QTY = 100, ORDER_PRICE = 120.5, REMAINING_QTY = 100 };
                 Ui.Run(() => form.AddQueueOrdersOutstandingWindow(order, "Queued"));
                 Ui.Run(() => form.AddQueueOrdersOutstandingWindow(new OrderFixResponse { HOUSE_ORDER_ID = "H2", EXCH_ORDER_ID = "E2", SECURITY_SYMBOL = "HBL" }, "Queued"));
