@@ -6,7 +6,9 @@
 // login reply names), and a quote of every symbol over TCP port 7777. Its prices start from the
 // data files and move a little at each tick. It takes orders on the fourth WebSocket port and
 // through the web service, keeps the open ones, answers each (queued, changed, cancelled, or
-// rejected with a reason) and fills a buy at or above the ask, a sell at or below the bid. It is no trading system: it keeps its state in
+// rejected with a reason) and fills a buy at or above the ask, a sell at or below the bid. It
+// also ends sessions at logout, lists the symbols nearest their upper cap and lower lock, and
+// serves an account statement as a small PDF made from the user's data. It is no trading system: it keeps its state in
 // memory for as long as it runs.
 using Newtonsoft.Json;
 using System;
@@ -28,6 +30,7 @@ namespace BrokerServer
     {
         public string UserName, Password, UserType, PromptId;
         public List<string> Clients = new List<string>();
+        public Dictionary<string, string> ClientNames = new Dictionary<string, string>();
         public Dictionary<string, string> Profile = new Dictionary<string, string>();
     }
 
@@ -75,6 +78,8 @@ namespace BrokerServer
         /// <summary>Open orders by house order id, and the user of each.</summary>
         public readonly Dictionary<string, OrderFixResponse> OpenOrders = new Dictionary<string, OrderFixResponse>();
         private readonly Dictionary<string, User> orderOwners = new Dictionary<string, User>();
+        /// <summary>Every order taken, for the activity logs.</summary>
+        private readonly List<OrderFixResponse> allOrders = new List<OrderFixResponse>();
         /// <summary>The orders link of each user, by WebSocket session id.</summary>
         public readonly Dictionary<string, User> orderLinks = new Dictionary<string, User>();
         private int orderNumber = 0;
@@ -103,7 +108,12 @@ namespace BrokerServer
                 { "/api/topSymbols", r => new TopSymbols { success = true, aData = Symbols.Where(s => s.MKT_TYPE == "REG").OrderByDescending(s => s.Volume).Select(s => s.ITEM_SYMBOL).ToList() } },
                 { "/api/exchangeStatistics", r => Statistics(Market.Indices, Symbols.Sum(s => s.Volume)) },
                 { "/api/exchangeStatisticsPrevious", r => Statistics(Market.Previous.Indices, Market.Previous.Volume) },
-                { "/api/activityLogs", r => new ActivityLog { success = true, aData = new List<TradeLogRecord>() } },
+                { "/api/activityLogs", ActivityLogs },
+                { "/api/logout", r => { Sessions.Remove(Sessions.First(x => x.Value == r.User).Key); return new { success = true, msg = "Logged out." }; } },
+                { "/api/tickerUpperCap", r => Tickers(s => s.Last > s.Close, -1) },
+                { "/api/tickerLowerLock", r => Tickers(s => s.Last < s.Close, 1) },
+                { "/api/clientAccountList", r => new ClientAccountList { success = true, adata = r.User.Clients.Select(c => new ClientAccountListData { ClientCode = c, ClientName = r.User.ClientNames[c] }).ToList() } },
+                { "/api/downloadPdf", StatementLink },
                 { "/api/clientCodes", r => new ClientCodes { success = true, aData = r.User.Clients } },
                 { "/api/changePassword", ChangePassword },
                 { "/api/localTimeDiff", LocalTimeDiff },
@@ -254,6 +264,7 @@ namespace BrokerServer
                 };
                 double.TryParse(field("99"), NumberStyles.Float, CultureInfo.InvariantCulture, out order.ORDER_STOP_PRICE);
                 OpenOrders[order.HOUSE_ORDER_ID] = order;
+                allOrders.Add(order);
                 orderOwners[order.HOUSE_ORDER_ID] = user;
                 SendOrderReply(user, "pm", order);
                 Match(order);
@@ -403,6 +414,13 @@ namespace BrokerServer
                     request.Form[Uri.UnescapeDataString(kv[0])] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1].Replace('+', ' ')) : string.Empty;
                 }
                 Sessions.TryGetValue(e.Request.Headers[SessionHeader] ?? string.Empty, out request.User);
+                if (path.StartsWith("/files/statement-"))
+                {
+                    User owner;
+                    Sessions.TryGetValue(path.Substring(17).Replace(".pdf", string.Empty), out owner);
+                    Write(e, owner == null ? Encoding.UTF8.GetBytes("Not found") : Statement(owner), owner == null ? "text/plain" : "application/pdf");
+                    return;
+                }
 
                 if (!routes.TryGetValue(path, out route))
                     reply = new { success = false, msg = "Unknown call " + path };
@@ -411,8 +429,12 @@ namespace BrokerServer
                 else
                     reply = route(request);
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
-            e.Response.ContentType = "application/json; charset=utf-8";
+            Write(e, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply)), "application/json; charset=utf-8");
+        }
+
+        private static void Write(HttpRequestEventArgs e, byte[] bytes, string contentType)
+        {
+            e.Response.ContentType = contentType;
             e.Response.ContentLength64 = bytes.Length;
             e.Response.OutputStream.Write(bytes, 0, bytes.Length);
             e.Response.Close();
@@ -436,6 +458,72 @@ namespace BrokerServer
                     aClients = user.Clients, scHash = token, socketServerAddr = "127.0.0.1", aLsnrPorts = Feeds.Select(f => f.Port.ToString()).ToList(), pingSec = 30, sessionValidity = 480
                 }
             };
+        }
+
+        /// <summary>Each statement link given out.</summary>
+        public readonly List<string> PdfLinks = new List<string>();
+
+        private object StatementLink(Request r)
+        {
+            if (r.Field("type") != "AS")
+                return new DownloadPDFFile { success = false, msg = "No statement of type " + r.Field("type") + "." };
+            PdfLinks.Add("http://127.0.0.1:" + Port + "/files/statement-" + Sessions.First(x => x.Value == r.User).Key + ".pdf");
+            return new DownloadPDFFile { success = true, aData = new DownloadPDFFileRecord { pdf = PdfLinks.Last() } };
+        }
+
+        private object ActivityLogs(Request r)
+        {
+            return new ActivityLog
+            {
+                success = true,
+                aData = allOrders.Where(o => orderOwners[o.HOUSE_ORDER_ID] == r.User).Select(o => new TradeLogRecord
+                {
+                    ClientCode = o.CLIENT_CODE, MarketCode = o.MARKET_TYPE, SymbolCode = o.SECURITY_SYMBOL, HouseOrderNo = o.HOUSE_ORDER_ID, OrderNo = o.EXCH_ORDER_ID,
+                    HouseOrderSide = o.ORDER_SIDE, OrderStatus = o.orderStatus, OrderQuantity = o.ORDERED_QTY, FilledQuantity = o.FILLED_QTY,
+                    RemainingQuantity = o.REMAINING_QTY, OrderPrice = o.ORDER_PRICE
+                }).ToList()
+            };
+        }
+
+        /// <summary>Symbols that moved the given way, the furthest first.</summary>
+        private object Tickers(Func<Symbol, bool> moved, int order)
+        {
+            return new CapLockTicker
+            {
+                success = true,
+                dateTime = Now,
+                aData = Symbols.Where(moved).OrderBy(s => order * (s.Last - s.Close) / s.Close).Select(s => new CapLockTickerData
+                {
+                    symbol_code = s.ITEM_SYMBOL, symbol_name = s.ITEM_NAME, current = F(s.Last), change = F(s.Last - s.Close),
+                    perChange = F((s.Last - s.Close) * 100 / s.Close), volume = s.Volume.ToString()
+                }).ToList()
+            };
+        }
+
+        /// <summary>A one-page PDF listing the user's clients and orders.</summary>
+        private byte[] Statement(User user)
+        {
+            List<string> lines = new List<string> { "Account statement - " + user.UserName + " - " + Now };
+            lines.AddRange(user.Clients.Select(c => "Client " + c + " " + user.ClientNames[c]));
+            lines.AddRange(allOrders.Where(o => orderOwners[o.HOUSE_ORDER_ID] == user).Select(o => o.HOUSE_ORDER_ID + " " + o.SECURITY_SYMBOL + " " + o.ORDERED_QTY + " @ " + F(o.ORDER_PRICE) + " status " + o.orderStatus));
+            string text = "BT /F1 11 Tf 50 800 Td 14 TL " + string.Concat(lines.Select(l => "(" + l.Replace("(", "[").Replace(")", "]") + ") ' ")) + "ET";
+            string[] objects = {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                "<< /Length " + text.Length + " >>\nstream\n" + text + "\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>" };
+            StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
+            List<int> offsets = new List<int>();
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(pdf.Length);
+                pdf.Append((i + 1) + " 0 obj\n" + objects[i] + "\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 " + (objects.Length + 1) + "\n0000000000 65535 f \n" + string.Concat(offsets.Select(o => o.ToString("D10") + " 00000 n \n")));
+            pdf.Append("trailer\n<< /Size " + (objects.Length + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
+            return Encoding.ASCII.GetBytes(pdf.ToString());
         }
 
         private object ChangePassword(Request r)

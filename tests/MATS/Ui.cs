@@ -39,6 +39,12 @@ namespace Tests.MATS
             marshal.Invoke(action);
         }
 
+        /// <summary>Queues the action without waiting, for one that opens a modal window.</summary>
+        public static void Post(Action action)
+        {
+            marshal.BeginInvoke(action);
+        }
+
         /// <summary>Waits until the condition, read on the UI thread, holds.</summary>
         public static void WaitFor(Func<bool> condition, int milliseconds = 15000, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {

@@ -544,6 +544,11 @@ namespace MATS
             this.tsmiNDMBuyOrder.Click += new System.EventHandler(this.NDMBuyOrder_Click);
             this.tsmiNDMSellOrder.Click += new System.EventHandler(this.NDMSellOrder_Click);
             this.tsmiNDMOutstanding.Click += new System.EventHandler(this.NDMOutstanding_Click);
+            this.tsmiLogout.Click += new System.EventHandler(this.Logout_Click);
+            this.tsbLogOut.Click += new System.EventHandler(this.Logout_Click);
+            this.tsmiUnattendedMode.Click += new System.EventHandler(this.UnattendedMode_Click);
+            this.tsmiUpperCap.Click += new System.EventHandler(this.UpperCap_Click);
+            this.tsmiLowerLock.Click += new System.EventHandler(this.LowerLock_Click);
             this.tsmiToolBar.CheckOnClick = true;
             this.tsmiToolBar.CheckedChanged += new System.EventHandler(this.ViewBar_CheckedChanged);
             this.tsmiIndices.CheckOnClick = true;
@@ -655,6 +660,8 @@ namespace MATS
             // timers
             //
             this.timerMain.Interval = 1000;
+            this.timerMain.Tick += new System.EventHandler(this.TimerMain_Tick);
+            this.timerMain.Enabled = true;
             this.timer2.Interval = 1000;
             //
             // MAINFORM

@@ -18,6 +18,8 @@ namespace MATS
         private readonly Dictionary<string, CustomPSXIndices> PSXIndices = new Dictionary<string, CustomPSXIndices>();
         private readonly object lockLogoutSummaryWindow = new object();
         private TCPClient quoteFeed = null;
+        private List<CapLockTickerData> upperCapTickers, lowerLockTickers;
+        private bool isLocalTimeDiffSent = false;
 
         #region Methods
 
@@ -81,6 +83,8 @@ namespace MATS
                 parser.OnParsedUpdateRequestToken += (s, e) => UpdateWebSocketConnectionHostURL(e.msg);
                 parser.OnParsedServerTime += (s, e) => SetServerTime(e.ParsedData.d.dateTime);
                 parser.OnParsedCapLockAlert += (s, e) => AppControlBox.WindowMessageWindow.AddActivityMessage(e.ParsedData.symbol + " " + e.ParsedData.text, AppConstants.RMMessageB, AppConstants.RMMessageF, true, false);
+                parser.OnParsedForcedLogout += (s, e) => BeginInvoke(new Action(() => { CloseAllWebSocketConnections(); ShowLogoutSummaryWindow(e.msg); }));
+                parser.OnParsedUpdateClientList += (s, e) => GetRefreshClientCodeList();
                 parser.OnParsedOrderMessage += (s, e) => OrderMessageHandler(e.ParsedData);
                 parser.OnParsedOrderSocketResponse += (s, e) => { if (!e.ParsedData.success) OrderText(e.ParsedData.msg); };
                 parser.OnParsedOrderReject += (s, e) => { RejectedOrdersHandling(e.ParsedData.HOUSE_ORDER_ID); OrderText(e.ParsedData.msg); };
@@ -160,11 +164,19 @@ namespace MATS
                 + (string.IsNullOrEmpty(order.msg) ? string.Empty : " " + order.msg));
         }
 
-        /// <summary>Keeps the server's clock: the offset from this PC, shown in the toolbar.</summary>
+        /// <summary>
+        /// Keeps the server's clock: the offset from this PC, shown in the toolbar. Once the server
+        /// time is first known, the PC's difference from it is reported.
+        /// </summary>
         private void SetServerTime(string serverDateTime)
         {
             AppControlBox.CurrentServerDate2 = serverDateTime;
             tsClientServeDifference = DateTime.Now - DateTime.ParseExact(serverDateTime, "dd-MM-yyyy hh:mm:ss tt", null);
+            if (!isLocalTimeDiffSent)
+            {
+                isLocalTimeDiffSent = true;
+                CallLocalTimeDiffApi();
+            }
             BeginInvoke(new Action(() => tslCurrentServerTime.Text = (DateTime.Now - tsClientServeDifference).ToString("HH:mm:ss")));
         }
 
@@ -286,7 +298,74 @@ namespace MATS
 
         private void ApplicationIdle_IdleAsync(object sender, EventArgs e)
         {
-            AppControlBox.LogSocketOut("Application idle for " + applicationIdle.IdleTime, LogType.Messages);
+            EnterUnattendedMode();
+        }
+
+        private void UnattendedMode_Click(object sender, EventArgs e)
+        {
+            EnterUnattendedMode();
+        }
+
+        /// <summary>
+        /// Locks the client until the user's password is given: menus and buttons are disabled and
+        /// the market-depth windows close (their open flags kept, so they come back after).
+        /// </summary>
+        private void EnterUnattendedMode()
+        {
+            if (IsFormOpened(windowUnattendedMode))
+            {
+                windowUnattendedMode.Activate();
+                return;
+            }
+            SetEnableDisableMenuItems(false);
+            tsmiUnattendedMode.Text = "Unattended Mode (On)";
+            bool marketByOrderOpened = AppControlBox.IsMarketByOrderOpened, marketByPriceOpened = AppControlBox.IsMarketByPriceOpened;
+            marketByOrderWindow?.Close();
+            marketByPriceWindow?.Close();
+            AppControlBox.IsMarketByOrderOpened = marketByOrderOpened;
+            AppControlBox.IsMarketByPriceOpened = marketByPriceOpened;
+
+            windowUnattendedMode = new FrmUnattendedMode();
+            windowUnattendedMode.FormClosed += (s, e) =>
+            {
+                SetEnableDisableMenuItems(true);
+                RestoreMarketByOrderOrPriceWindows();
+            };
+            windowUnattendedMode.Show(this);
+        }
+
+        /// <summary>Ends the session: the server is told, the feeds close and the summary shows.</summary>
+        private void Logout_Click(object sender, EventArgs e)
+        {
+            GracefullyLogout();
+            CloseAllWebSocketConnections();
+            ShowLogoutSummaryWindow();
+        }
+
+        /// <summary>Keeps the server time and the time since connecting in the toolbar.</summary>
+        private void TimerMain_Tick(object sender, EventArgs e)
+        {
+            tslCurrentServerTime.Text = (DateTime.Now - tsClientServeDifference).ToString("HH:mm:ss");
+            tslElapsedTime.Text = (DateTime.Now + tsElpasedTimeDifference - dtServerDateTime).ToString(@"hh\:mm\:ss");
+        }
+
+        private void UpperCap_Click(object sender, EventArgs e)
+        {
+            ShowTickersWindow(windowTickersUpperCapped = windowTickersUpperCapped == null || windowTickersUpperCapped.IsDisposed ? new FrmTickersUpperCapped() : windowTickersUpperCapped, upperCapTickers);
+        }
+
+        private void LowerLock_Click(object sender, EventArgs e)
+        {
+            ShowTickersWindow(windowTickersLowerLocked = windowTickersLowerLocked == null || windowTickersLowerLocked.IsDisposed ? new FrmTickersLowerLocked() : windowTickersLowerLocked, lowerLockTickers);
+        }
+
+        private void ShowTickersWindow(TickersForm tickersWindow, List<CapLockTickerData> tickers)
+        {
+            if (tickersWindow.MdiParent == null)
+                SetDefaultProperties(tickersWindow);
+            SetTickersFont();
+            tickersWindow.SetTickers(tickers);
+            ActivateOrShowWindow(tickersWindow);
         }
 
         private void PreviousESAPI_OnReceivedData(object sender, WebApiData.ReceiveMessageEventArgs e)
@@ -348,16 +427,23 @@ namespace MATS
 
         private void TickerUpperCap_OnParsed(object sender, DranevexCapLockTicker.CapLockTickerEventArgs e)
         {
-            ShowTickers(0, "Upper Cap: ", e);
+            if (e.ParsedData.success)
+                upperCapTickers = e.ParsedData.aData;
+            ShowTickers(0, "Upper Cap: ", e, windowTickersUpperCapped);
         }
 
         private void TickerLowerLock_OnParsed(object sender, DranevexCapLockTicker.CapLockTickerEventArgs e)
         {
-            ShowTickers(1, "Lower Lock: ", e);
+            if (e.ParsedData.success)
+                lowerLockTickers = e.ParsedData.aData;
+            ShowTickers(1, "Lower Lock: ", e, windowTickersLowerLocked);
         }
 
-        /// <summary>Writes a ticker list into its column of the tickers strip and shows the strip.</summary>
-        private void ShowTickers(int column, string caption, DranevexCapLockTicker.CapLockTickerEventArgs e)
+        /// <summary>
+        /// Writes a ticker list into its column of the tickers strip, shows the strip, and updates
+        /// the list's window when it is open.
+        /// </summary>
+        private void ShowTickers(int column, string caption, DranevexCapLockTicker.CapLockTickerEventArgs e, TickersForm tickersWindow)
         {
             if (!e.ParsedData.success)
                 return;
@@ -374,6 +460,8 @@ namespace MATS
                 }
                 cell.Text = caption + string.Join("   ", tickers);
                 tlpTickers.Visible = true;
+                if (tickersWindow != null && !tickersWindow.IsDisposed)
+                    tickersWindow.SetTickers(e.ParsedData.aData);
             }, null);
         }
 

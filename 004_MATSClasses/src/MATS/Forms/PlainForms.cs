@@ -177,15 +177,6 @@ namespace MATS.Forms
         }
     }
 
-    public class FrmUnattendedMode : Form
-    {
-        public FrmUnattendedMode()
-        {
-            Name = "FrmUnattendedMode";
-            Text = "Unattended Mode";
-        }
-    }
-
     public class FrmOrderKats : Form
     {
         public FrmOrderKats()
@@ -291,15 +282,6 @@ namespace MATS.Forms
         {
             Name = "FrmChangePinCode";
             Text = "Change Pin Code";
-        }
-    }
-
-    public class FrmAccountStatement : Form
-    {
-        public FrmAccountStatement(DateTime serverDateTime)
-        {
-            Name = "FrmAccountStatement";
-            Text = "Account Statement";
         }
     }
 
