@@ -97,14 +97,15 @@ namespace Tests.MATS
         {
             MAINFORM main = WaitForMainForm(Login("trader1", "pass123"));
 
+            // The statistics reply fills the bar (the feed then keeps the indices moving, but not
+            // the previous day's volume).
             Label current = Ui.Field<Label>(main, "labelCurrentIndex");
-            Ui.WaitFor(() => current.Text == "45,000.00 ( 180.00 0.40% )");
+            Ui.WaitFor(() => Ui.Field<Label>(main, "lblPreviousVolume").Text == "PVol: 365.00M" && current.Text.StartsWith("45,"));
             Ui.WaitFor(() => main.windowMarketWatch != null && main.windowMarketWatch.Visible && AppControlBox.WindowMessageWindow.Visible
                 && AppControlBox.WindowMarketByOrder.Visible && AppControlBox.WindowMarketByPrice.Visible);
             Assert.Equal(("2", "OPENED"), (AppControlBox.UserType, AppControlBox.MarketStatus));
             Assert.Equal(new[] { "C100", "C200" }, AppControlBox.AccountUserCodes);
             Assert.Equal("REG_HBL", AppControlBox.userSavedSettings.SymbolListMarketByOrder[0]);
-            Ui.Run(() => Assert.Equal("PVol: 365.00M", Ui.Field<Label>(main, "lblPreviousVolume").Text));
         }
 
         [Fact]
@@ -128,9 +129,14 @@ namespace Tests.MATS
             Ui.Run(() => { form.txbCurrentPassword.Text = "first123"; form.txbNewPassword.Text = "second456"; form.txbConfirmPassword.Text = "second457"; form.btnApply.PerformClick(); });
             Assert.Equal("New password & confirm password should be same ...", Status(form));
 
-            Ui.Run(() => { form.txbConfirmPassword.Text = "second456"; form.btnApply.PerformClick(); });
+            Ui.Run(() => { form.txbCurrentPassword.Text = "wrong"; form.txbConfirmPassword.Text = "second456"; form.btnApply.PerformClick(); });
+            Ui.WaitFor(() => Status(form) == "Current password is not correct." && form.btnApply.Enabled);
+            Assert.Equal("first123", AppControlBox.CurrentPassword);
+
+            Ui.Run(() => { form.txbCurrentPassword.Text = "first123"; form.btnApply.PerformClick(); });
             Ui.WaitFor(() => Status(form) == "Password changed successfully." || !form.Visible);
             WaitForMainForm(form);
+            Assert.Equal("second456", AppControlBox.CurrentPassword);
 
             AppControlBox.WindowMainForm = null;
             WaitForMainForm(Login("trader2", "second456"));

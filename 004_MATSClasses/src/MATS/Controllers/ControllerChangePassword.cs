@@ -121,10 +121,6 @@ namespace MATS.Controllers
         {
             try
             {
-                // The confirm text is stored, which equals the new password once the checks above
-                // have passed.
-                AppControlBox.CurrentPassword = loginForm.txbConfirmPassword.Text;
-
                 // The parameters are joined as form fields, so each value after the first starts
                 // with "&". The conPass field takes the new-password box, which the earlier check
                 // has already matched to the confirm box.
@@ -182,7 +178,9 @@ namespace MATS.Controllers
                 if (e.ParsedData.success)
                 {
                     // On success the button stays disabled, so the same change cannot be submitted
-                    // twice.
+                    // twice. The confirm text, equal to the new password once the checks have
+                    // passed, becomes the current password only when the server has taken it.
+                    AppControlBox.CurrentPassword = loginForm.txbConfirmPassword.Text;
                     UpdateCaller(true, e.ParsedData.msg);
                 }
                 else
