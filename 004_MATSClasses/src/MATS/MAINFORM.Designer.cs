@@ -206,6 +206,7 @@ namespace MATS
             this.menuStripMain.Name = "menuStripMain";
             this.tsButtonToolBar.Name = "tsButtonToolBar";
             this.tsButtonToolBar.GripStyle = ToolStripGripStyle.Hidden;
+            this.tsButtonToolBar.LayoutStyle = ToolStripLayoutStyle.Flow;
             this.tsmiFileMenu.Name = "tsmiFileMenu";
             this.tsmiFileMenu.Text = "&File";
             this.tsmiPreferences.Name = "tsmiPreferences";
