@@ -46,7 +46,7 @@ namespace MATS.Forms
             loginAPI.OnReceivedData += LoginAPI_OnReceivedData;
             loginInfo.OnParsed += LoginInfo_OnParsed;
             changePassword = new ControllerChangePassword(this);
-            changePassword.OnMessage += (s, e) => OnWindowThread(() =>
+            changePassword.OnMessage += (s, e) => this.OnWindowThread(() =>
             {
                 lblStatus.Text = e.Message;
                 if (e.Success)
@@ -63,14 +63,6 @@ namespace MATS.Forms
                 if (cells[i] != null)
                     table.Controls.Add(cells[i], i % 2, i / 2);
             return table;
-        }
-
-        private void OnWindowThread(Action action)
-        {
-            if (InvokeRequired)
-                BeginInvoke(action);
-            else
-                action();
         }
 
         /// <summary>Posts the login request; an empty user name or password is refused first.</summary>
@@ -113,13 +105,13 @@ namespace MATS.Forms
             {
                 AppControlBox.LogError("LoginAPI_OnReceivedData", ex.ToString() + Environment.NewLine + e.Data);
             }
-            OnWindowThread(() => { lblStatus.Text = "Failed to connect to Server ....."; btnLogin.Enabled = true; });
+            this.OnWindowThread(() => { lblStatus.Text = "Failed to connect to Server ....."; btnLogin.Enabled = true; });
         }
 
         /// <summary>Keeps the session in AppControlBox; promptId "1" asks for a new password first.</summary>
         private void LoginInfo_OnParsed(object sender, DranevexLoginInfo.LoginInfoEventArgs e)
         {
-            OnWindowThread(() =>
+            this.OnWindowThread(() =>
             {
                 if (!e.ParsedData.success)
                 {
@@ -163,7 +155,7 @@ namespace MATS.Forms
         /// <summary>Shows each step; a failure stops the chain, the statistics step ends it.</summary>
         private void InitialDataLoading_EchoBack(object sender, InitialDataLoading.EchoBackEventArgs e)
         {
-            OnWindowThread(() =>
+            this.OnWindowThread(() =>
             {
                 if (!e.IsCompleted)
                 {

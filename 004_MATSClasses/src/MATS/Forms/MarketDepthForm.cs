@@ -60,7 +60,7 @@ namespace MATS.Forms
         /// <summary>Clears the book and takes the symbol now in the list; the feed refills it.</summary>
         protected void Subscribe()
         {
-            OnWindowThread(() =>
+            this.OnWindowThread(() =>
             {
                 dgvDepth.Rows.Clear();
                 cbxSymbol.Text = SymbolKey == null ? string.Empty : SymbolKey.Substring(SymbolKey.IndexOf('_') + 1);
@@ -71,7 +71,7 @@ namespace MATS.Forms
         /// <summary>Shows the book when it is this window's symbol; callable from any thread.</summary>
         protected void SetBook(string market, string symbol, List<object[]> rows)
         {
-            OnWindowThread(() =>
+            this.OnWindowThread(() =>
             {
                 if (SymbolKey != market + "_" + symbol)
                     return;
@@ -79,14 +79,6 @@ namespace MATS.Forms
                 foreach (object[] row in rows)
                     dgvDepth.Rows.Add(row);
             });
-        }
-
-        private void OnWindowThread(Action action)
-        {
-            if (IsHandleCreated && InvokeRequired)
-                BeginInvoke(action);
-            else
-                action();
         }
     }
 

@@ -32,14 +32,6 @@ namespace MATS.Forms
             return grid;
         }
 
-        protected void OnWindowThread(Action action)
-        {
-            if (IsHandleCreated && InvokeRequired)
-                BeginInvoke(action);
-            else
-                action();
-        }
-
         protected DataGridViewRow FindRow(string column, string value)
         {
             foreach (DataGridViewRow row in dgvOrders.Rows)
@@ -51,7 +43,7 @@ namespace MATS.Forms
         /// <summary>Adds the order, or updates its row when the house order is already listed.</summary>
         protected void AddOrUpdateOrder(OrderFixResponse order, string status)
         {
-            OnWindowThread(() =>
+            this.OnWindowThread(() =>
             {
                 DataGridViewRow row = FindRow("dgvcHouseOrderId", order.HOUSE_ORDER_ID) ?? dgvOrders.Rows[dgvOrders.Rows.Add()];
                 row.Tag = order;
@@ -62,12 +54,24 @@ namespace MATS.Forms
 
         protected void RemoveOrder(string column, string value)
         {
-            OnWindowThread(() =>
+            this.OnWindowThread(() =>
             {
                 DataGridViewRow row = FindRow(column, value);
                 if (row != null)
                     dgvOrders.Rows.Remove(row);
             });
+        }
+    }
+
+    public static class WindowThread
+    {
+        /// <summary>Runs the action on the window's thread: queued there when called from another thread.</summary>
+        public static void OnWindowThread(this Control window, Action action)
+        {
+            if (window.IsHandleCreated && window.InvokeRequired)
+                window.BeginInvoke(action);
+            else
+                action();
         }
     }
 
@@ -87,7 +91,7 @@ namespace MATS.Forms
         /// <summary>Shows the new price and volume of a changed order.</summary>
         public void ChangedOrderImpact(OrderFixResponse order)
         {
-            OnWindowThread(() =>
+            this.OnWindowThread(() =>
             {
                 DataGridViewRow row = FindRow("dgvcExchOrderId", order.EXCH_ORDER_ID) ?? FindRow("dgvcHouseOrderId", order.origHOrderId);
                 if (row == null)
