@@ -132,6 +132,13 @@ namespace AutoUpdater
                         throw new IOException(string.Format("Archive entry '{0}' is outside of the application folder.", entry.FullName));
                     }
 
+                    // A folder entry (no name) only makes its folder; a file's folder is made first.
+                    Directory.CreateDirectory(Path.GetDirectoryName(destinationPath));
+                    if (entry.Name.Length == 0)
+                    {
+                        continue;
+                    }
+
                     entry.ExtractToFile(destinationPath, true);
                 }
 

@@ -11,7 +11,7 @@ namespace MATS.Classes
 {
     /// <summary>
     /// Holds the market feed TCP link, connected on a background thread as soon as the object is
-    /// built.
+    /// built, until CloseConnection.
     /// </summary>
     public class TCPClient
     {
@@ -30,6 +30,7 @@ namespace MATS.Classes
         /// delimiter.
         /// </summary>
         private static string dataStartingText = "{\"t\":";
+        private volatile bool isClosed = false;
 
         public TCPClient()
         {
@@ -49,7 +50,15 @@ namespace MATS.Classes
                     AppControlBox.LogError("TCPClient", ex.ToString());
                 }
             });
+            startSocketConnection.IsBackground = true;
             startSocketConnection.Start();
+        }
+
+        /// <summary>Ends the link and its heartbeat, at logout; nothing more is received.</summary>
+        public void CloseConnection()
+        {
+            isClosed = true;
+            clientSocket?.Close();
         }
 
         /// <summary>
@@ -89,7 +98,7 @@ namespace MATS.Classes
 
                 string recieveText = string.Empty;
 
-                while (true)
+                while (!isClosed)
                 {
                     try
                     {
@@ -114,6 +123,8 @@ namespace MATS.Classes
                     }
                     catch (Exception ex)
                     {
+                        if (isClosed)
+                            break;
                         AppControlBox.LogError("StartClientSocketConnection[ILE]", ex.ToString());
                         AppControlBox.WindowMainForm.NewtorkDisconnection();
                         break;
@@ -187,6 +198,11 @@ namespace MATS.Classes
                 heartBeatTimer.AutoReset = true;
                 heartBeatTimer.Elapsed += (s, a) =>
                 {
+                    if (isClosed)
+                    {
+                        heartBeatTimer.Dispose();
+                        return;
+                    }
                     try
                     {
                         clientSocket.Send(Encoding.ASCII.GetBytes("0,HB"));

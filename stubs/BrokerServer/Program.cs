@@ -176,8 +176,13 @@ namespace BrokerServer
                     TcpClient client = quoteListener.AcceptTcpClient();
                     lock (quoteClients)
                         quoteClients.Add(client);
-                    // The client's heartbeats ("0,HB") are read and dropped.
-                    new Thread(() => { try { while (client.GetStream().Read(new byte[256], 0, 256) > 0) { } } catch (Exception) { } }) { IsBackground = true }.Start();
+                    // The client's heartbeats ("0,HB") are read and dropped; a closed connection is dropped.
+                    new Thread(() =>
+                    {
+                        try { while (client.GetStream().Read(new byte[256], 0, 256) > 0) { } } catch (Exception) { }
+                        lock (quoteClients)
+                            quoteClients.Remove(client);
+                    }) { IsBackground = true }.Start();
                 }
             }
             catch (Exception)

@@ -25,8 +25,13 @@ namespace Tests.AutoUpdater
             using (var memory = new MemoryStream())
             {
                 using (var archive = new ZipArchive(memory, ZipArchiveMode.Create))
-                using (var writer = new StreamWriter(archive.CreateEntry("version.txt").Open()))
-                    writer.Write("version 2");
+                {
+                    using (var writer = new StreamWriter(archive.CreateEntry("version.txt").Open()))
+                        writer.Write("version 2");
+                    archive.CreateEntry("plugins/");
+                    using (var writer = new StreamWriter(archive.CreateEntry("plugins/tool.cfg").Open()))
+                        writer.Write("tool");
+                }
                 zip = memory.ToArray();
             }
 
@@ -53,6 +58,7 @@ namespace Tests.AutoUpdater
             for (int i = 0; i < 50 && !File.Exists(started); i++)
                 Thread.Sleep(100);
             Assert.Equal("version 2", File.ReadAllText(Path.Combine(folder, "version.txt")));
+            Assert.Equal("tool", File.ReadAllText(Path.Combine(folder, "plugins", "tool.cfg")));
             Assert.False(File.Exists(Path.Combine(folder, "Updated.zip")));
             Assert.True(File.Exists(started));
             Directory.Delete(folder, true);

@@ -26,13 +26,17 @@ namespace Tests.MATS
                 return server.Symbols.Single(s => s.ITEM_SYMBOL == symbol).Last;
         }
 
-        /// <summary>Buy from the Order menu for the market watch's current symbol (OGDC).</summary>
+        /// <summary>
+        /// Buy from the Order menu for the market watch's current symbol (OGDC), from the market
+        /// watch: the ticket opens in front of it.
+        /// </summary>
         void Buy(string volume, double price)
         {
+            Ui.Run(() => { main.windowMarketWatch.Activate(); Ui.Field<ToolStripMenuItem>(main, "tsmiBuyOrder").PerformClick(); });
+            FrmOrder order = Ui.Field<FrmOrder>(main, "orderWindow");
+            Ui.WaitFor(() => Ui.Stacking(order) > Ui.Stacking(main.windowMarketWatch));
             Ui.Run(() =>
             {
-                Ui.Field<ToolStripMenuItem>(main, "tsmiBuyOrder").PerformClick();
-                FrmOrder order = Ui.Field<FrmOrder>(main, "orderWindow");
                 Ui.Field<TextBox>(order, "txbVolume").Text = volume;
                 Ui.Field<TextBox>(order, "txbPrice").Text = price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 Ui.Field<Button>(order, "btnSend").PerformClick();
@@ -68,6 +72,7 @@ namespace Tests.MATS
                 Ui.Field<ToolStripMenuItem>(main, "tsmiChangeOrder").PerformClick();
                 FrmChangeOrder change = Ui.Field<FrmChangeOrder>(main, "changeOrderWindow");
                 Ui.Field<TextBox>(change, "txbNewPrice").Text = "50.25";
+                Ui.Field<TextBox>(change, "txbNewVolume").Text = "400";
                 Ui.Field<Button>(change, "btnSend").PerformClick();
             });
             Ui.WaitFor(() => (double)Outstanding()[0].Cells["dgvcPrice"].Value == 50.25 && (string)Outstanding()[0].Cells["dgvcStatus"].Value == "Changed");
@@ -76,7 +81,9 @@ namespace Tests.MATS
             {
                 ChooseOutstandingOrder(0);
                 Ui.Field<ToolStripMenuItem>(main, "tsmiCancelOrder").PerformClick();
-                Ui.Field<Button>(Ui.Field<FrmCancelOrder>(main, "cancelOrderWindow"), "btnSend").PerformClick();
+                FrmCancelOrder cancel = Ui.Field<FrmCancelOrder>(main, "cancelOrderWindow");
+                Assert.Equal("H1 OGDC 400 @ 50.25", Ui.Field<Label>(cancel, "lblOrder").Text);
+                Ui.Field<Button>(cancel, "btnSend").PerformClick();
             });
             Ui.WaitFor(() => Outstanding().Length == 0 && MessageShown("Cancelled: H1 OGDC"));
             Assert.Empty(server.OpenOrders);

@@ -23,12 +23,13 @@ namespace Tests.MATS
         {
             MAINFORM main = WaitForMainForm(Login("trader1", "pass123"));
             string token = AppControlBox.SessionToken;
-            Ui.WaitFor(() => OpenForm("FrmMarketWatch") != null);
+            var quoteClients = Ui.Field<System.Collections.Generic.List<System.Net.Sockets.TcpClient>>(server, "quoteClients");
+            Ui.WaitFor(() => OpenForm("FrmMarketWatch") != null && quoteClients.Count == 1);
 
             Ui.Post(() => Ui.Field<ToolStripMenuItem>(main, "tsmiLogout").PerformClick());
             Ui.WaitFor(() => OpenForm("FrmLogoutWindow") != null);
-            lock (server)
-                Assert.False(server.Sessions.ContainsKey(token));
+            Ui.WaitFor(() => { lock (server) return !server.Sessions.ContainsKey(token); });
+            Ui.WaitFor(() => { lock (quoteClients) return quoteClients.Count == 0; });
             Ui.Run(() =>
             {
                 Form summary = OpenForm("FrmLogoutWindow");

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -54,6 +55,27 @@ namespace Tests.MATS
                 Assert.True(DateTime.Now < deadline, "timed out waiting for the UI at line " + line);
                 Thread.Sleep(50);
             }
+        }
+
+        [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11")] static extern int XQueryTree(IntPtr display, IntPtr window, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
+        static readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
+
+        /// <summary>
+        /// Where the window stands among its parent's windows on the X server, bottom first: what
+        /// the user sees in front, which Mono's control order need not tell.
+        /// </summary>
+        public static int Stacking(Control window)
+        {
+            IntPtr root, parent, children, own = window.Handle;
+            int count;
+            while (XQueryTree(display, own, out root, out parent, out children, out count) != 0 && parent != window.Parent.Handle)
+                own = parent;
+            XQueryTree(display, window.Parent.Handle, out root, out parent, out children, out count);
+            for (int i = 0; i < count; i++)
+                if (Marshal.ReadIntPtr(children, i * IntPtr.Size) == own)
+                    return i;
+            return -1;
         }
 
         public static T Field<T>(object target, string name)

@@ -566,10 +566,16 @@ namespace MATS
             ShowTicket(orderWindow);
         }
 
-        /// <summary>Order tickets hide when sent or closed, so they are shown again each time.</summary>
+        /// <summary>
+        /// Order tickets hide when sent or closed, so they are shown again, in front, each time.
+        /// Mono keeps a hidden MDI child first in its list while its window stays under the others,
+        /// so BringToFront alone changes nothing: the ticket goes to the back, then to the front.
+        /// </summary>
         private static void ShowTicket(Form ticket)
         {
             ticket.Show();
+            ticket.SendToBack();
+            ticket.BringToFront();
             ticket.Activate();
         }
 

@@ -633,7 +633,8 @@ namespace MATS
             try
             {
                 // Null slots are skipped. notReconnect defaults to true, so a plain call asks each
-                // connection not to reconnect.
+                // connection not to reconnect. The quote feed closes with them.
+                quoteFeed?.CloseConnection();
                 for (int i = 0; i < dynamicSocketConnections.Count; i++)
                 {
                     if (dynamicSocketConnections[i] != null)

@@ -30,12 +30,21 @@ namespace AssistantDalbelor.Classes
 
         private void Write(Func<OutStandingOrderData, string> code, Func<OutStandingOrderData, string> market)
         {
+            WriteSorted(rows, code, market, sorted => new OutStandingOrder { success = true, aData = sorted });
+        }
+
+        /// <summary>
+        /// Sorts the rows by code (then by market, when given) in the SortingMode's order and writes
+        /// the reply that holds them to tldSortedData.txt.
+        /// </summary>
+        internal static void WriteSorted<T>(List<T> rows, Func<T, string> code, Func<T, string> market, Func<List<T>, object> reply)
+        {
             bool descending = AppControlBox.SortingMode == "1";
             var sorted = descending ? rows.OrderByDescending(code, StringComparer.Ordinal) : rows.OrderBy(code, StringComparer.Ordinal);
             if (market != null)
                 sorted = descending ? sorted.ThenByDescending(market, StringComparer.Ordinal) : sorted.ThenBy(market, StringComparer.Ordinal);
 
-            File.WriteAllText("tldSortedData.txt", JsonConvert.SerializeObject(new OutStandingOrder { success = true, aData = sorted.ToList() }));
+            File.WriteAllText("tldSortedData.txt", JsonConvert.SerializeObject(reply(sorted.ToList())));
         }
     }
 }

@@ -1,8 +1,5 @@
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using TalvoFen.Classes;
 
 namespace AssistantDalbelor.Classes
@@ -27,9 +24,7 @@ namespace AssistantDalbelor.Classes
 
         private void Write(Func<TradeLogRecord, string> code)
         {
-            var sorted = AppControlBox.SortingMode == "1" ? rows.OrderByDescending(code, StringComparer.Ordinal) : rows.OrderBy(code, StringComparer.Ordinal);
-
-            File.WriteAllText("tldSortedData.txt", JsonConvert.SerializeObject(new TradeLog { success = true, aData = sorted.ToList() }));
+            OLSortingDataGridView.WriteSorted(rows, code, null, sorted => new TradeLog { success = true, aData = sorted });
         }
     }
 }

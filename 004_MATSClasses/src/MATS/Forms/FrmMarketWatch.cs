@@ -82,20 +82,17 @@ namespace MATS.Forms
         /// <summary>Updates every row of the feed's symbol; callable from any thread.</summary>
         public void SetMarketFeed(MarketFeed feed)
         {
-            if (InvokeRequired)
+            this.OnWindowThread(() =>
             {
-                BeginInvoke(new Action(() => SetMarketFeed(feed)));
-                return;
-            }
-
-            foreach (DataGridViewRow row in grids.SelectMany(g => g.Rows.Cast<DataGridViewRow>()))
-            {
-                if (!feed.symbol_code.Equals(row.Cells["dgvcScrip"].Value) || !feed.market_code.Equals(row.Cells["dgvcMarket"].Value))
-                    continue;
-                row.SetValues(feed.market_code, feed.symbol_code, feed.bid_volume, feed.bid_price, feed.ask_price, feed.ask_volume, feed.last_trade_price,
-                    feed.last_trade_volume, feed.net_change, feed.high_price, feed.low_price, feed.total_traded_volume);
-                row.Cells["dgvcChange"].Style.ForeColor = feed.net_change < 0 ? AppConstants.DownValueColor : AppConstants.UpValueColor;
-            }
+                foreach (DataGridViewRow row in grids.SelectMany(g => g.Rows.Cast<DataGridViewRow>()))
+                {
+                    if (!feed.symbol_code.Equals(row.Cells["dgvcScrip"].Value) || !feed.market_code.Equals(row.Cells["dgvcMarket"].Value))
+                        continue;
+                    row.SetValues(feed.market_code, feed.symbol_code, feed.bid_volume, feed.bid_price, feed.ask_price, feed.ask_volume, feed.last_trade_price,
+                        feed.last_trade_volume, feed.net_change, feed.high_price, feed.low_price, feed.total_traded_volume);
+                    row.Cells["dgvcChange"].Style.ForeColor = feed.net_change < 0 ? AppConstants.DownValueColor : AppConstants.UpValueColor;
+                }
+            });
         }
 
         /// <summary>Points the depth window at the current row's symbol and shows it.</summary>

@@ -29,17 +29,14 @@ namespace MATS.Forms
         /// </summary>
         public void AddActivityMessage(string text, Color backColor, Color foreColor, bool showTime, bool scrollToMessage)
         {
-            if (IsHandleCreated && InvokeRequired)
+            this.OnWindowThread(() =>
             {
-                BeginInvoke(new Action(() => AddActivityMessage(text, backColor, foreColor, showTime, scrollToMessage)));
-                return;
-            }
-
-            DataGridViewRow row = dgvMessages.Rows[dgvMessages.Rows.Add(showTime ? (DateTime.Now - mainForm.tsClientServeDifference).ToString("HH:mm:ss") : string.Empty, text)];
-            row.DefaultCellStyle.BackColor = backColor;
-            row.DefaultCellStyle.ForeColor = foreColor;
-            if (scrollToMessage)
-                SetScrollToLastRow();
+                DataGridViewRow row = dgvMessages.Rows[dgvMessages.Rows.Add(showTime ? (DateTime.Now - mainForm.tsClientServeDifference).ToString("HH:mm:ss") : string.Empty, text)];
+                row.DefaultCellStyle.BackColor = backColor;
+                row.DefaultCellStyle.ForeColor = foreColor;
+                if (scrollToMessage)
+                    SetScrollToLastRow();
+            });
         }
 
         public void SetScrollToLastRow()

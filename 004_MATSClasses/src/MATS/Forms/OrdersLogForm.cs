@@ -88,7 +88,7 @@ namespace MATS.Forms
             AddOrUpdateOrder(order, status);
         }
 
-        /// <summary>Shows the new price and volume of a changed order.</summary>
+        /// <summary>Shows the new price and volume of a changed order, which the row now holds.</summary>
         public void ChangedOrderImpact(OrderFixResponse order)
         {
             this.OnWindowThread(() =>
@@ -96,6 +96,7 @@ namespace MATS.Forms
                 DataGridViewRow row = FindRow("dgvcExchOrderId", order.EXCH_ORDER_ID) ?? FindRow("dgvcHouseOrderId", order.origHOrderId);
                 if (row == null)
                     return;
+                row.Tag = order;
                 row.Cells["dgvcHouseOrderId"].Value = order.HOUSE_ORDER_ID;
                 row.Cells["dgvcQuantity"].Value = order.ORDERED_QTY;
                 row.Cells["dgvcPrice"].Value = order.ORDER_PRICE;

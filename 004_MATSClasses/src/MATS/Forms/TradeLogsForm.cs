@@ -48,21 +48,16 @@ namespace MATS.Forms
         {
         }
 
-        /// <summary>Focuses the client code box; a reset selects "All".</summary>
         /// <summary>Adds the trade of a filled order; callable from any thread.</summary>
         public void AddTrade(OrderFixResponse order)
         {
-            if (InvokeRequired)
-            {
-                BeginInvoke(new System.Action(() => AddTrade(order)));
-                return;
-            }
-            AddLogRows(new[] { new TradeLogRecord { HouseTerminalNo = order.HOUSE_TERMINAL_NO, ClientCode = order.CLIENT_CODE, MarketCode = order.MARKET_TYPE,
+            this.OnWindowThread(() => AddLogRows(new[] { new TradeLogRecord { HouseTerminalNo = order.HOUSE_TERMINAL_NO, ClientCode = order.CLIENT_CODE, MarketCode = order.MARKET_TYPE,
                 SymbolCode = order.SECURITY_SYMBOL, HouseOrderNo = order.HOUSE_ORDER_ID, OrderNo = order.EXCH_ORDER_ID, TicketNo = order.ticketNo,
                 HouseOrderSide = order.ORDER_SIDE, OrderStatus = order.orderStatus, TransactionTime = System.DateTime.Now, OrderQuantity = order.ORDERED_QTY,
-                FilledQuantity = order.FILLED_QTY, RemainingQuantity = order.REMAINING_QTY, OrderPrice = order.ORDER_LAST_PRICE } });
+                FilledQuantity = order.FILLED_QTY, RemainingQuantity = order.REMAINING_QTY, OrderPrice = order.ORDER_LAST_PRICE } }));
         }
 
+        /// <summary>Focuses the client code box; a reset selects "All".</summary>
         public void SetClientCodeFocus(bool isReset)
         {
             if (isReset && cbxClientCode.Items.Count > 0)
