@@ -6,10 +6,13 @@
 // login reply names), and a quote of every symbol over TCP port 7777. Its prices start from the
 // data files and move a little at each tick. It takes orders on the fourth WebSocket port and
 // through the web service, keeps the open ones, answers each (queued, changed, cancelled, or
-// rejected with a reason) and fills a buy at or above the ask, a sell at or below the bid. It
-// also ends sessions at logout, lists the symbols nearest their upper cap and lower lock, and
-// serves an account statement as a small PDF made from the user's data. It is no trading system: it keeps its state in
-// memory for as long as it runs.
+// rejected with a reason) and fills a buy at or above the ask, a sell at or below the bid; a
+// negotiated deal also goes to the holders of its contra code. A user has one session: a new login
+// ends the earlier one ("ds"); a change of the client lists in data/users.json is told to the
+// users' sessions ("uc"). Started for a China-based system, it sends orders as FIX text and the
+// statistics one index a frame. It also ends sessions at logout, lists the symbols nearest their
+// upper cap and lower lock, and serves an account statement as a small PDF made from the user's
+// data. It is no trading system: it keeps its state in memory for as long as it runs.
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -59,10 +62,11 @@ namespace BrokerServer
         }
     }
 
-    /// <summary>The request as a handler sees it: the form fields and the session's user.</summary>
+    /// <summary>The request as a handler sees it: the form fields, the session and its user.</summary>
     public class Request
     {
         public Dictionary<string, string> Form = new Dictionary<string, string>();
+        public string Session;
         public User User;
         public string Field(string name) { string value; return Form.TryGetValue(name, out value) ? value : string.Empty; }
     }
@@ -93,10 +97,17 @@ namespace BrokerServer
         private readonly List<TcpClient> quoteClients = new List<TcpClient>();
         private readonly Random random = new Random(7);
         private Timer ticker;
+        private readonly string dataFolder;
+        private FileSystemWatcher usersWatcher;
+        /// <summary>Started for a China-based system: order replies go as FIX text and statistics one index a frame.</summary>
+        public bool China;
+        /// <summary>The contra code of each negotiated deal, by house order id.</summary>
+        private readonly Dictionary<string, string> dealContras = new Dictionary<string, string>();
 
         public Server(int port, string dataFolder)
         {
             Port = port;
+            this.dataFolder = dataFolder;
             Users = JsonConvert.DeserializeObject<List<User>>(File.ReadAllText(Path.Combine(dataFolder, "users.json")));
             Symbols = JsonConvert.DeserializeObject<List<Symbol>>(File.ReadAllText(Path.Combine(dataFolder, "symbols.json")));
             Market = JsonConvert.DeserializeObject<MarketData>(File.ReadAllText(Path.Combine(dataFolder, "indices.json")));
@@ -109,7 +120,7 @@ namespace BrokerServer
                 { "/api/exchangeStatistics", r => Statistics(Market.Indices, Symbols.Sum(s => s.Volume)) },
                 { "/api/exchangeStatisticsPrevious", r => Statistics(Market.Previous.Indices, Market.Previous.Volume) },
                 { "/api/activityLogs", ActivityLogs },
-                { "/api/logout", r => { Sessions.Remove(Sessions.First(x => x.Value == r.User).Key); return new { success = true, msg = "Logged out." }; } },
+                { "/api/logout", r => { Sessions.Remove(r.Session); return new { success = true, msg = "Logged out." }; } },
                 { "/api/tickerUpperCap", r => Tickers(s => s.Last > s.Close, -1) },
                 { "/api/tickerLowerLock", r => Tickers(s => s.Last < s.Close, 1) },
                 { "/api/clientAccountList", r => new ClientAccountList { success = true, adata = r.User.Clients.Select(c => new ClientAccountListData { ClientCode = c, ClientName = r.User.ClientNames[c] }).ToList() } },
@@ -146,11 +157,14 @@ namespace BrokerServer
             quoteListener.Start();
             new Thread(AcceptQuoteClients) { IsBackground = true }.Start();
             ticker = new Timer(o => Tick(), null, 1000, 1000);
+            usersWatcher = new FileSystemWatcher(dataFolder, "users.json") { EnableRaisingEvents = true };
+            usersWatcher.Changed += (s, e) => ReloadClients();
         }
 
         public void Stop()
         {
             ticker.Dispose();
+            usersWatcher.Dispose();
             DropQuoteFeed();
             quoteListener.Stop();
             Feeds.ForEach(f => f.Stop());
@@ -191,23 +205,25 @@ namespace BrokerServer
             }
         }
 
-        /// <summary>One WebSocket link; a link without a session is closed.</summary>
+        /// <summary>One WebSocket link of a login session; a link without a session is closed.</summary>
         public class FeedSession : WebSocketBehavior
         {
             public Server Server;
             public int Kind;
+            public string Token;
 
             protected override void OnOpen()
             {
                 lock (Server)
                 {
-                    if (!Server.Sessions.ContainsKey(Context.QueryString["h"] ?? string.Empty))
+                    Token = Context.QueryString["h"] ?? string.Empty;
+                    if (!Server.Sessions.ContainsKey(Token))
                     {
                         Context.WebSocket.Close(CloseStatusCode.PolicyViolation, "No session");
                         return;
                     }
                     if (Kind == 4)
-                        Server.orderLinks[ID] = Server.Sessions[Context.QueryString["h"]];
+                        Server.orderLinks[ID] = Server.Sessions[Token];
                     if (Kind == 1)
                     {
                         Send(Frame("hf", "CONNECTED"));
@@ -230,6 +246,50 @@ namespace BrokerServer
                     string error = Server.TakeOrder(user, (string)message["t"], fields);
                     if (error != null)
                         Server.SendOrderReply(user, "mr", new OrderRejectResponseData { HOUSE_ORDER_ID = fields.ContainsKey("41") ? fields["41"] : string.Empty, msg = error });
+                }
+            }
+
+            /// <summary>A closed orders link takes no more replies.</summary>
+            protected override void OnClose(CloseEventArgs e)
+            {
+                lock (Server)
+                    Server.orderLinks.Remove(ID);
+            }
+        }
+
+        /// <summary>Sends a frame to the links of the given login sessions on the first feed port.</summary>
+        private void SendToSessions(string frame, List<string> tokens)
+        {
+            var links = Feeds[0].WebSocketServices["/"].Sessions;
+            foreach (FeedSession link in links.Sessions.Cast<FeedSession>().Where(l => tokens.Contains(l.Token)).ToList())
+                links.SendTo(frame, link.ID);
+        }
+
+        /// <summary>
+        /// data/users.json changed: the users' client lists are read again, and the open sessions of
+        /// each user whose list changed are told ("uc") to fetch it.
+        /// </summary>
+        private void ReloadClients()
+        {
+            List<User> read;
+            try
+            {
+                read = JsonConvert.DeserializeObject<List<User>>(File.ReadAllText(Path.Combine(dataFolder, "users.json")));
+            }
+            catch (Exception)
+            {
+                return; // still being written: its next change reads it again
+            }
+            lock (this)
+            {
+                foreach (User user in Users)
+                {
+                    User now = read.FirstOrDefault(u => u.UserName == user.UserName);
+                    if (now == null || now.Clients.SequenceEqual(user.Clients))
+                        continue;
+                    user.Clients = now.Clients;
+                    user.ClientNames = now.ClientNames;
+                    SendToSessions(Frame("uc", string.Empty), Sessions.Where(s => s.Value == user).Select(s => s.Key).ToList());
                 }
             }
         }
@@ -265,13 +325,15 @@ namespace BrokerServer
                     HOUSE_ORDER_ID = "H" + orderNumber, EXCH_ORDER_ID = "E" + orderNumber, CLIENT_CODE = field(ndm ? "clientCode" : "1"), MARKET_TYPE = market,
                     SECURITY_SYMBOL = symbol, ORDER_SIDE = field(ndm ? "ordSide" : "54"), ORDERED_QTY = volume, REMAINING_QTY = volume, ORDER_PRICE = price,
                     ORDER_TYPE = action == "pushSLO" ? "4" : field("40"), ORDER_TIME = DateTime.Now.ToString("HH:mm:ss"), ordHash = field("ordHash"), orderStatus = "0", type = "0",
-                    TrdRptType = ndm ? field("repType") : null, TrdRptRefId = ndm ? field("refId") : null
+                    TrdRptType = ndm ? field("repType") : null, TrdRptRefId = ndm ? field("refId") : null, TrdRptStatus = ndm ? "0" : null
                 };
+                if (ndm)
+                    dealContras[order.HOUSE_ORDER_ID] = field("contraCode");
                 double.TryParse(field("99"), NumberStyles.Float, CultureInfo.InvariantCulture, out order.ORDER_STOP_PRICE);
                 OpenOrders[order.HOUSE_ORDER_ID] = order;
                 allOrders.Add(order);
                 orderOwners[order.HOUSE_ORDER_ID] = user;
-                SendOrderReply(user, "pm", order);
+                Reply(order);
                 Match(order);
                 return null;
             }
@@ -283,7 +345,9 @@ namespace BrokerServer
             {
                 OpenOrders.Remove(open.HOUSE_ORDER_ID);
                 open.orderStatus = open.type = "4";
-                SendOrderReply(user, "pm", open);
+                if (open.TrdRptType != null)
+                    open.TrdRptStatus = "2";
+                Reply(open);
                 return null;
             }
             if (action == "changeOrder")
@@ -295,7 +359,7 @@ namespace BrokerServer
                 double.TryParse(field("newPrice"), NumberStyles.Float, CultureInfo.InvariantCulture, out open.ORDER_PRICE);
                 open.ORDERED_QTY = open.REMAINING_QTY = volume;
                 open.orderStatus = open.type = "5";
-                SendOrderReply(user, "pm", open);
+                Reply(open);
                 Match(open);
                 return null;
             }
@@ -304,10 +368,13 @@ namespace BrokerServer
 
         /// <summary>
         /// Fills an open order that meets the market: a buy at or above the ask, a sell at or below
-        /// the bid; a stop-loss order waits until the price reaches its stop.
+        /// the bid; a stop-loss order waits until the price reaches its stop. A negotiated deal is
+        /// no order of the book.
         /// </summary>
         private void Match(OrderFixResponse order)
         {
+            if (order.TrdRptType != null)
+                return;
             Symbol s = Symbols.First(x => x.ITEM_SYMBOL == order.SECURITY_SYMBOL && x.MKT_TYPE == order.MARKET_TYPE);
             bool buy = order.ORDER_SIDE == "1";
             if (order.ORDER_TYPE == "4" && (buy ? s.Last < order.ORDER_STOP_PRICE : s.Last > order.ORDER_STOP_PRICE))
@@ -322,13 +389,38 @@ namespace BrokerServer
             order.ticketNo = "T" + order.EXCH_ORDER_ID.Substring(1);
             order.orderStatus = order.type = "2";
             s.Volume += order.FILLED_QTY;
-            SendOrderReply(orderOwners[order.HOUSE_ORDER_ID], "pm", order);
+            Reply(order);
+        }
+
+        /// <summary>
+        /// Sends an order's state to its owner; a negotiated deal goes as a trade report to the
+        /// holders of its contra code too.
+        /// </summary>
+        private void Reply(OrderFixResponse order)
+        {
+            User owner = orderOwners[order.HOUSE_ORDER_ID];
+            string contra;
+            if (!dealContras.TryGetValue(order.HOUSE_ORDER_ID, out contra))
+                SendOrderReply(owner, "pm", order);
+            else
+                foreach (User user in Users.Where(u => u == owner || u.Clients.Contains(contra)))
+                    SendOrderReply(user, "tr", order);
         }
 
         public void SendOrderReply(User user, string type, object data)
         {
+            string frame = Frame(type, China && data is OrderFixResponse ? Fix((OrderFixResponse)data) : data);
             foreach (var link in orderLinks.Where(l => l.Value == user).ToList())
-                Feeds[3].WebSocketServices["/"].Sessions.SendTo(Frame(type, data), link.Key);
+                Feeds[3].WebSocketServices["/"].Sessions.SendTo(frame, link.Key);
+        }
+
+        /// <summary>An order as the FIX text of a China-based system: tag=value|…|.</summary>
+        static string Fix(OrderFixResponse o)
+        {
+            object[] tags = { 1, o.CLIENT_CODE, 11, o.HOUSE_ORDER_ID, 14, o.OrderCumQty, 17, o.ticketNo, 31, F(o.ORDER_LAST_PRICE), 32, o.FILLED_QTY,
+                37, o.EXCH_ORDER_ID, 38, o.ORDERED_QTY, 39, o.orderStatus, 40, o.ORDER_TYPE, 44, F(o.ORDER_PRICE), 54, o.ORDER_SIDE, 55, o.SECURITY_SYMBOL,
+                58, o.msg, 60, o.ORDER_TIME, 99, F(o.ORDER_STOP_PRICE), 151, o.REMAINING_QTY, 1180, o.MARKET_TYPE, 856, o.TrdRptType, 939, o.TrdRptStatus, 572, o.TrdRptRefId };
+            return string.Concat(Enumerable.Range(0, tags.Length / 2).Select(i => tags[2 * i] + "=" + tags[2 * i + 1] + "|"));
         }
 
         public static string Frame(string type, object data)
@@ -368,8 +460,11 @@ namespace BrokerServer
                     index.Volume += random.Next(100000);
                 }
                 string adv = Symbols.Count(s => s.Last > s.Close).ToString(), dec = Symbols.Count(s => s.Last < s.Close).ToString(), unc = Symbols.Count(s => s.Last == s.Close).ToString();
-                statistics.Add(Frame("es", DateTime.Now.ToString("HHmmssfff") + adv + ";" + dec + ";" + unc + ";" + Symbols.Count + ";" + string.Join("$", Market.Indices.Select(i =>
-                    i.Key + ";" + F(i.Value.Current) + ";" + i.Value.Volume + ";" + F(i.Value.Value) + ";" + F(i.Value.High) + ";" + F(i.Value.Low) + ";" + F(i.Value.Current - i.Value.PreviousClose))) + "$"));
+                if (China)
+                    statistics.AddRange(Market.Indices.Select(i => Frame("es", i.Key + "|" + F(i.Value.Current) + "|" + F(i.Value.PreviousClose) + "|" + F(i.Value.High) + "|" + F(i.Value.Low) + "|" + i.Value.Volume + "|" + F(i.Value.Value))));
+                else
+                    statistics.Add(Frame("es", DateTime.Now.ToString("HHmmssfff") + adv + ";" + dec + ";" + unc + ";" + Symbols.Count + ";" + string.Join("$", Market.Indices.Select(i =>
+                        i.Key + ";" + F(i.Value.Current) + ";" + i.Value.Volume + ";" + F(i.Value.Value) + ";" + F(i.Value.High) + ";" + F(i.Value.Low) + ";" + F(i.Value.Current - i.Value.PreviousClose))) + "$"));
                 statistics.Add(Frame("tv", new[] { Symbols.Sum(s => s.Volume).ToString(), adv, dec, unc }));
                 statistics.Add(Frame("st", new { dateTime = Now, time = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds }));
             }
@@ -418,7 +513,8 @@ namespace BrokerServer
                     string[] kv = pair.Split(new[] { '=' }, 2);
                     request.Form[Uri.UnescapeDataString(kv[0])] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1].Replace('+', ' ')) : string.Empty;
                 }
-                Sessions.TryGetValue(e.Request.Headers[SessionHeader] ?? string.Empty, out request.User);
+                request.Session = e.Request.Headers[SessionHeader] ?? string.Empty;
+                Sessions.TryGetValue(request.Session, out request.User);
                 if (path.StartsWith("/files/statement-"))
                 {
                     User owner;
@@ -451,6 +547,10 @@ namespace BrokerServer
             if (user == null)
                 return new LoginInfo { success = false, msg = "Invalid user name or password.", dateTime = Now };
 
+            // A user has one session: an earlier one ends, and its client is told on its first feed port.
+            List<string> earlier = Sessions.Where(s => s.Value == user).Select(s => s.Key).ToList();
+            earlier.ForEach(t => Sessions.Remove(t));
+            SendToSessions(Frame("ds", "Logged out: " + user.UserName + " has logged in again elsewhere."), earlier);
             string token = Guid.NewGuid().ToString("N");
             Sessions[token] = user;
             return new LoginInfo
@@ -472,7 +572,7 @@ namespace BrokerServer
         {
             if (r.Field("type") != "AS")
                 return new DownloadPDFFile { success = false, msg = "No statement of type " + r.Field("type") + "." };
-            PdfLinks.Add("http://127.0.0.1:" + Port + "/files/statement-" + Sessions.First(x => x.Value == r.User).Key + ".pdf");
+            PdfLinks.Add("http://127.0.0.1:" + Port + "/files/statement-" + r.Session + ".pdf");
             return new DownloadPDFFile { success = true, aData = new DownloadPDFFileRecord { pdf = PdfLinks.Last() } };
         }
 
@@ -574,10 +674,14 @@ namespace BrokerServer
 
     public static class Program
     {
-        /// <summary>BrokerServer.exe [port]: serves on 127.0.0.1 (port 18080 by default) until stopped.</summary>
+        /// <summary>
+        /// BrokerServer.exe [port [china]]: serves on 127.0.0.1 (port 18080 by default) until stopped;
+        /// "china" serves a China-based system.
+        /// </summary>
         public static void Main(string[] args)
         {
             Server server = new Server(args.Length > 0 ? int.Parse(args[0]) : 18080, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"));
+            server.China = args.Length > 1 && args[1] == "china";
             server.Start();
             Console.WriteLine("Stand-in broker server on http://127.0.0.1:" + server.Port);
             Thread.Sleep(Timeout.Infinite);

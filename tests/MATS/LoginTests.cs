@@ -82,6 +82,11 @@ namespace Tests.MATS
             return AppControlBox.WindowMainForm;
         }
 
+        public static Form OpenForm(string name)
+        {
+            return Ui.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == name && f.Visible));
+        }
+
         public static string Status(FrmLoginForm form)
         {
             return Ui.Run(() => Ui.Field<Label>(form, "lblStatus").Text);

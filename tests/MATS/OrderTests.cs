@@ -60,9 +60,15 @@ namespace Tests.MATS
         }
 
         [Fact]
-        public void SocketOrderIsQueuedChangedAndCancelled()
+        public void SocketOrderIsQueuedChangedAndCancelledInTheUsersSecondSession()
         {
             LoggedIn();
+            Ui.Post(() => Ui.Field<ToolStripMenuItem>(main, "tsmiLogout").PerformClick());
+            Ui.WaitFor(() => OpenForm("FrmLogoutWindow") != null);
+            Ui.Run(() => OpenForm("FrmLogoutWindow").Dispose());
+            AppControlBox.WindowMainForm = null;
+            LoggedIn();
+
             Buy("500", Last("OGDC") - 5);
             Ui.WaitFor(() => Outstanding().Any(r => (string)r.Cells["dgvcScrip"].Value == "OGDC" && (string)r.Cells["dgvcStatus"].Value == "Queued"));
 
@@ -103,6 +109,42 @@ namespace Tests.MATS
             Ui.Run(() => Assert.Contains(Ui.Field<DataGridView>(AppControlBox.WindowTradeLog, "dgvLogs").Rows.Cast<DataGridViewRow>(),
                 r => (string)r.Cells["dgvcHouseOrderNo"].Value == "H2" && (int)r.Cells["dgvcFilled"].Value == 1000));
             Ui.Run(() => Assert.Single(Outstanding()));
+        }
+
+        [Fact]
+        public void ChinaBasedSystemMovesTheIndexBarAndTakesNegotiatedDeals()
+        {
+            server.China = AppControlBox.IsChinaBasedSystem = true;
+            server.Users.Single(u => u.UserName == "trader1").UserType = "1";
+            LoggedIn();
+            double first;
+            lock (server)
+                first = server.Market.Indices["KSE100"].Current;
+            Label current = Ui.Field<Label>(main, "labelCurrentIndex");
+            Ui.WaitFor(() => { lock (server) return server.Market.Indices["KSE100"].Current != first && current.Text.StartsWith(server.Market.Indices["KSE100"].Current.ToString("###,###,###,###,##0.00") + " ( "); });
+
+            Ui.Run(() =>
+            {
+                Assert.True(Ui.Field<ToolStripMenuItem>(main, "tsmiNegotiatedDeal").Available);
+                Ui.Field<ToolStripMenuItem>(main, "tsmiNDMOutstanding").PerformClick();
+                Ui.Field<ToolStripMenuItem>(main, "tsmiNDMOpenRequests").PerformClick();
+                Ui.Field<ToolStripMenuItem>(main, "tsmiNDMBuyOrder").PerformClick();
+                FrmNDMOrder deal = Ui.Field<FrmNDMOrder>(main, "NDMOrderWindow");
+                Ui.Field<TextBox>(deal, "txbSymbol").Text = "HBL";
+                Ui.Field<TextBox>(deal, "txbVolume").Text = "100";
+                Ui.Field<TextBox>(deal, "txbPrice").Text = "150";
+                Ui.Field<TextBox>(deal, "txbContraCode").Text = "C300";
+                Ui.Field<Button>(deal, "btnSend").PerformClick();
+            });
+            DataGridView outstanding = Ui.Field<DataGridView>(Ui.Field<FrmNDMOutStandingLogs>(main, "NDMOutStandingLogsWindow"), "dgvOrders");
+            Ui.WaitFor(() => MessageShown("Negotiated deal: H1 HBL 100 @ 150") && outstanding.Rows.Count == 1 && (string)outstanding.Rows[0].Cells["dgvcClientCode"].Value == "C100");
+
+            // The counterparty's deal with one of this user's accounts is an open request here.
+            lock (server)
+                server.TakeOrder(server.Users.Single(u => u.UserName == "trader2"), "pushNdmOrder", new System.Collections.Generic.Dictionary<string, string> {
+                    { "symbol", "HBL" }, { "vol", "200" }, { "price", "151" }, { "ordSide", "2" }, { "clientCode", "C300" }, { "contraCode", "C100" }, { "repType", "0" } });
+            DataGridView requests = Ui.Field<DataGridView>(Ui.Field<FrmNDMOpenRequests>(main, "NDMOpenRequestsWindow"), "dgvOrders");
+            Ui.WaitFor(() => requests.Rows.Count == 1 && (string)requests.Rows[0].Cells["dgvcHouseOrderId"].Value == "H2" && outstanding.Rows.Count == 1);
         }
 
         [Fact]

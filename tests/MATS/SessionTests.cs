@@ -13,11 +13,6 @@ namespace Tests.MATS
     [Collection("UI")]
     public class SessionTests : StandIn
     {
-        static Form OpenForm(string name)
-        {
-            return Ui.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == name && f.Visible));
-        }
-
         [Fact]
         public void LogoutEndsTheSessionAndShowsTheSummary()
         {
@@ -35,6 +30,23 @@ namespace Tests.MATS
                 Form summary = OpenForm("FrmLogoutWindow");
                 Assert.Contains("Server date: " + AppControlBox.CurrentServerDate, summary.Controls.OfType<Label>().Single().Text);
                 Assert.Null(OpenForm("FrmMarketWatch"));
+                summary.Dispose();
+            });
+        }
+
+        [Fact]
+        public void ASecondLoginOfTheUserSendsTheFirstClientToItsSummaryWithTheServersMessage()
+        {
+            MAINFORM main = WaitForMainForm(Login("trader1", "pass123"));
+            TextBox feed = Ui.Field<TextBox>(main, "txbFeedServerStatus");
+            Ui.WaitFor(() => feed.Text == "Online");
+
+            new WebClient().UploadString(AppControlBox.URLLogin, "UserName=trader1&Password=pass123");
+            Ui.WaitFor(() => OpenForm("FrmLogoutWindow") != null);
+            Ui.Run(() =>
+            {
+                Form summary = OpenForm("FrmLogoutWindow");
+                Assert.StartsWith("Logged out: trader1 has logged in again elsewhere.\n", summary.Controls.OfType<Label>().Single().Text);
                 summary.Dispose();
             });
         }
