@@ -108,7 +108,7 @@ namespace BrokerServer
         {
             Port = port;
             this.dataFolder = dataFolder;
-            Users = JsonConvert.DeserializeObject<List<User>>(File.ReadAllText(Path.Combine(dataFolder, "users.json")));
+            Users = ReadUsers();
             Symbols = JsonConvert.DeserializeObject<List<Symbol>>(File.ReadAllText(Path.Combine(dataFolder, "symbols.json")));
             Market = JsonConvert.DeserializeObject<MarketData>(File.ReadAllText(Path.Combine(dataFolder, "indices.json")));
             routes = new Dictionary<string, Func<Request, object>>
@@ -257,6 +257,16 @@ namespace BrokerServer
             }
         }
 
+        private List<User> ReadUsers()
+        {
+            return JsonConvert.DeserializeObject<List<User>>(File.ReadAllText(Path.Combine(dataFolder, "users.json")));
+        }
+
+        private List<string> SessionsOf(User user)
+        {
+            return Sessions.Where(s => s.Value == user).Select(s => s.Key).ToList();
+        }
+
         /// <summary>Sends a frame to the links of the given login sessions on the first feed port.</summary>
         private void SendToSessions(string frame, List<string> tokens)
         {
@@ -274,7 +284,7 @@ namespace BrokerServer
             List<User> read;
             try
             {
-                read = JsonConvert.DeserializeObject<List<User>>(File.ReadAllText(Path.Combine(dataFolder, "users.json")));
+                read = ReadUsers();
             }
             catch (Exception)
             {
@@ -289,7 +299,7 @@ namespace BrokerServer
                         continue;
                     user.Clients = now.Clients;
                     user.ClientNames = now.ClientNames;
-                    SendToSessions(Frame("uc", string.Empty), Sessions.Where(s => s.Value == user).Select(s => s.Key).ToList());
+                    SendToSessions(Frame("uc", string.Empty), SessionsOf(user));
                 }
             }
         }
@@ -548,7 +558,7 @@ namespace BrokerServer
                 return new LoginInfo { success = false, msg = "Invalid user name or password.", dateTime = Now };
 
             // A user has one session: an earlier one ends, and its client is told on its first feed port.
-            List<string> earlier = Sessions.Where(s => s.Value == user).Select(s => s.Key).ToList();
+            List<string> earlier = SessionsOf(user);
             earlier.ForEach(t => Sessions.Remove(t));
             SendToSessions(Frame("ds", "Logged out: " + user.UserName + " has logged in again elsewhere."), earlier);
             string token = Guid.NewGuid().ToString("N");
