@@ -48,6 +48,23 @@ namespace Tests.TalvoFen
         }
 
         [Fact]
+        public void MessagesForAnEventWithoutAHandlerAreIgnored()
+        {
+            var positions = new DranevexTradeItem();
+            var got = new List<string>();
+            positions.OnParsedClientInventoryPosition += (s, e) => got.Add(e.Data.pmkt ?? "inventory");
+            var depth = new DranevexMarketByPrice();
+            depth.OnWebDataParsed += (s, e) => got.Add("web");
+
+            positions.ParseMessage("{\"pmkt\":\"FUT\"}");
+            positions.ParseMessage("{\"pmkt\":\"READY\"}");
+            positions.ParseMessage("{\"pmkt\":null}");
+            depth.ParseSocketData("{\"symbol\":\"HBL\"}");
+
+            Assert.Equal(new[] { "inventory" }, got);
+        }
+
+        [Fact]
         public void UserPreferencesBecomeProfileSettings()
         {
             var preferences = new DranevexUserPreferences();

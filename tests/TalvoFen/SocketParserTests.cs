@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using TalvoFen.Classes;
 using TalvoFen.Exceptions;
 using TalvoFen.Parser;
@@ -22,6 +24,37 @@ namespace Tests.TalvoFen
             Assert.Equal(frame, got.ActualFeed);
             Assert.Equal(("OGDC", "REG", 1500, 121d, 2000), (mf.symbol_code, mf.market_code, mf.bid_volume, mf.ask_price, mf.ask_volume));
             Assert.Equal((1.75, 5000000L, 812, 119.5, 900L), (mf.net_change, mf.total_traded_volume, mf.total_trades, mf.open_price, mf.AggregatedSellerVolume));
+        }
+
+        [Fact]
+        public void FeedPricesReadTheSameUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                MarketFeed mf = null;
+                OrderFixResponse fix = null;
+                var parser = new DranevexSocketParser("MF", true);
+                parser.OnParsedMarketFeed += (s, e) => mf = e.marketFeedData;
+                parser.OnParsedOrderMessage += (s, e) => fix = e.ParsedData;
+
+                parser.ParseSocketMessage("{\"t\":\"mf\",\"d\":[\"OGDC\",\"REG\",\"O\",\"\",\"1500\",\"120.5\",\"121\",\"2000\",\"120.75\",\"300\",\"10:15:00\",\"119\",\"U\",\"120.2\",\"122\",\"118.5\",\"1.75\",\"5000000\",\"812\",\"119.5\",\"700\",\"120.1\",\"121.2\",\"900\"]}");
+                parser.ParseSocketMessage("{\"t\":\"pm\",\"d\":\"11=H2|38=200.00|44=99.5|99=98.25|\"}");
+
+                Assert.Equal((120.5, 120.75, 1.75), (mf.bid_price, mf.last_trade_price, mf.net_change));
+                Assert.Equal((99.5, 98.25), (fix.ORDER_PRICE, fix.ORDER_STOP_PRICE));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void BusinessRejectTextEndingInTheSeparatorIsRead()
+        {
+            Assert.NotNull(new NewBusinessRejectMessage { t = "br", d = "45=3|58=Unknown symbol|" }.SetOrderMessage());
         }
 
         [Fact]

@@ -9,7 +9,7 @@ namespace TalvoFen.Classes
 
         public BusinessRejectMessage SetOrderMessage()
         {
-            string[] allTags = this.d.Split('|');
+            string[] allTags = this.d.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             BusinessRejectMessage newBusinessRejectMessage = new BusinessRejectMessage();
 
             foreach (var aTag in allTags)

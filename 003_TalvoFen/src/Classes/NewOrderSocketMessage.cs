@@ -38,7 +38,7 @@ namespace TalvoFen.Classes
                     orderFixResponse.ticketNo = tagValue;
                     break;
                 case "31":
-                    orderFixResponse.ORDER_LAST_PRICE = double.Parse(tagValue);
+                    orderFixResponse.ORDER_LAST_PRICE = double.Parse(tagValue, CultureInfo.InvariantCulture);
                     break;
                 case "32":
                     orderFixResponse.FILLED_QTY = int.Parse(tagValue.Replace(".00", ""));
@@ -61,7 +61,7 @@ namespace TalvoFen.Classes
                     orderFixResponse.origHOrderId = tagValue;
                     break;
                 case "44":
-                    orderFixResponse.ORDER_PRICE = double.Parse(tagValue);
+                    orderFixResponse.ORDER_PRICE = double.Parse(tagValue, CultureInfo.InvariantCulture);
                     break;
                 case "54":
                     orderFixResponse.ORDER_SIDE = tagValue;
@@ -82,7 +82,7 @@ namespace TalvoFen.Classes
                     orderFixResponse.TradeDate = DateTime.ParseExact(tagValue, "yyyyMMdd", CultureInfo.InvariantCulture);
                     break;
                 case "99":
-                    orderFixResponse.ORDER_STOP_PRICE = double.Parse(tagValue);
+                    orderFixResponse.ORDER_STOP_PRICE = double.Parse(tagValue, CultureInfo.InvariantCulture);
                     break;
                 case "102":
                 case "103":

@@ -36,13 +36,13 @@ namespace TalvoFen.Parser
         private void UpdateData(ExchangeStatisticsAPI excStats)
         {
             ESAPIDataEventArgs e = new ESAPIDataEventArgs(excStats);
-            ESAPIPostParser(this, e);
+            ESAPIPostParser?.Invoke(this, e);
         }
 
         private void UpdateData(ExchangeStatistics excStats)
         {
             ESSocketDataEventArgs e = new ESSocketDataEventArgs(excStats);
-            ESSocketPostParser(this, e);
+            ESSocketPostParser?.Invoke(this, e);
         }
 
         public class ESAPIDataEventArgs : EventArgs

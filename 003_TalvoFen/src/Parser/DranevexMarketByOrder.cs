@@ -27,13 +27,13 @@ namespace TalvoFen.Parser
         private void UpdateData(TalvoFen.Classes.MarketByOrderAPI marketByOrderAPI)
         {
             WebDataEventArgs e = new WebDataEventArgs(marketByOrderAPI);
-            OnWebDataParsed(this, e);
+            OnWebDataParsed?.Invoke(this, e);
         }
 
         private void UpdateData(TalvoFen.Classes.MarketByOrder marketByOrder)
         {
             SocketDataEventArgs e = new SocketDataEventArgs(marketByOrder);
-            OnSocketDataParsed(this, e);
+            OnSocketDataParsed?.Invoke(this, e);
         }
 
         public delegate void WebDataEventHandler(object sender, WebDataEventArgs e);

@@ -27,13 +27,13 @@ namespace TalvoFen.Parser
         private void UpdateData(TalvoFen.Classes.MarketByPriceAPI marketByPriceAPI)
         {
             WebDataEventArgs e = new WebDataEventArgs(marketByPriceAPI);
-            OnWebDataParsed(this, e);
+            OnWebDataParsed?.Invoke(this, e);
         }
 
         private void UpdateData(TalvoFen.Classes.MarketByPrice marketByPrice)
         {
             SocketDataEventArgs e = new SocketDataEventArgs(marketByPrice);
-            OnSocketDataParsed(this, e);
+            OnSocketDataParsed?.Invoke(this, e);
         }
 
         public delegate void WebDataEventHandler(object sender, WebDataEventArgs e);

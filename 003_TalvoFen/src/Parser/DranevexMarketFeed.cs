@@ -39,7 +39,7 @@ namespace TalvoFen.Parser
         private void UpdateDataList(TalvoFen.Classes.MarketFeedAPI marketFeedAPI)
         {
             MarketFeedListEventArgs e = new MarketFeedListEventArgs(marketFeedAPI);
-            OnParsedList(this, e);
+            OnParsedList?.Invoke(this, e);
         }
 
         public delegate void MarketFeedEventHandler(object sender, MarketFeedEventArgs e);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using TalvoFen.Classes;
 using Newtonsoft.Json;
@@ -570,7 +571,7 @@ namespace TalvoFen.Parser
         {
             try
             {
-                return (int)(double.Parse(value));
+                return (int)(double.Parse(value, CultureInfo.InvariantCulture));
             }
             catch (Exception ex)
             {
@@ -582,7 +583,7 @@ namespace TalvoFen.Parser
         {
             try
             {
-                return double.Parse(value);
+                return double.Parse(value, CultureInfo.InvariantCulture);
             }
             catch (Exception ex)
             {
@@ -594,7 +595,7 @@ namespace TalvoFen.Parser
         {
             try
             {
-                return (long)(double.Parse(value));
+                return (long)(double.Parse(value, CultureInfo.InvariantCulture));
             }
             catch (Exception ex)
             {

@@ -387,7 +387,7 @@ namespace TalvoFen.Parser
 
 
             record.current_index = GetDoubleValue((temp[0] as Newtonsoft.Json.Linq.JValue).Value.ToString());
-            record.volume_traded = GetIntValue((temp[1] as Newtonsoft.Json.Linq.JValue).Value.ToString());
+            record.volume_traded = GetLongValue((temp[1] as Newtonsoft.Json.Linq.JValue).Value.ToString());
             record.value_traded = GetDoubleValue((temp[2] as Newtonsoft.Json.Linq.JValue).Value.ToString());
             record.high_index = GetDoubleValue((temp[3] as Newtonsoft.Json.Linq.JValue).Value.ToString());
             record.low_index = GetDoubleValue((temp[4] as Newtonsoft.Json.Linq.JValue).Value.ToString());

@@ -80,19 +80,19 @@ namespace TalvoFen.Parser
         private void UpdateClientOpenPostionFutureData(ClientOpenPositionFuture tradeItem)
         {
             var args = new ClientOpenPositionFutureEventArgs(tradeItem);
-            OnParsedClientOpenPositionFuture.Invoke(this, args);
+            OnParsedClientOpenPositionFuture?.Invoke(this, args);
         }
 
         private void UpdateClientInventoryPositionData(ClientInventoryPosition tradeItem)
         {
             var args = new ClientInventoryPositionEventArgs(tradeItem);
-            OnParsedClientInventoryPosition.Invoke(this, args);
+            OnParsedClientInventoryPosition?.Invoke(this, args);
         }
 
         private void UpdateClientOpenPositionReady(ClientOpenPositionReady tradeItem)
         {
             var args = new ClientOpenPositionReadyEventArgs(tradeItem);
-            OnParsedClientOpenPositionReady.Invoke(this, args);
+            OnParsedClientOpenPositionReady?.Invoke(this, args);
         }
     }
 }
