@@ -12,8 +12,7 @@ namespace MATS.Classes
         private TalvoFen.Parser.DranevexOrderMessage cancelOrderMessage = null;
         private WebApiData canelOrderDataAPI = null;
         /// <summary>
-        /// Shared by every send on this instance and overwritten on each one.
-        /// OrderMessage_ParsedOrderMsg uses whatever value is current when a reply is parsed.
+        /// The key of the latest send; a reply confirms the key it carries itself (ordKey).
         /// </summary>
         private string orderHashKey = string.Empty;
 
@@ -252,9 +251,9 @@ namespace MATS.Classes
                 }
                 else
                 {
-                    // On success the key goes through OrderSocketConnection, whichever path or
-                    // connection sent the request.
-                    AppControlBox.OrderSocketConnection.SendOrderKeyValue(orderHashKey);
+                    // On success the reply's own key goes through OrderSocketConnection, whichever
+                    // path or connection sent the request.
+                    AppControlBox.OrderSocketConnection.SendOrderKeyValue(e.ParsedData.ordKey);
                 }
             }
             catch (Exception ex)

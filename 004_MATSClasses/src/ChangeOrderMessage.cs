@@ -34,7 +34,7 @@ namespace MATS.Classes
         public void SendOrder(ChangeOrderInfo changeOrderInfo)
         {
             // A new key for each request; the confirmation after a successful reply carries the
-            // same key.
+            // key that the reply names.
             orderHashKey = AppControlBox.ComputeOrderHashKey();
 
             if (AppControlBox.ApplicationOrderMode == OrderMode.SOCKET)
@@ -131,9 +131,9 @@ namespace MATS.Classes
                 }
                 else
                 {
-                    // On success the key is always sent through OrderSocketConnection, even when
-                    // the request went through the API.
-                    AppControlBox.OrderSocketConnection.SendOrderKeyValue(orderHashKey);
+                    // On success the reply's key is always sent through OrderSocketConnection, even
+                    // when the request went through the API.
+                    AppControlBox.OrderSocketConnection.SendOrderKeyValue(e.ParsedData.ordKey);
                 }
             }
             catch (Exception ex)

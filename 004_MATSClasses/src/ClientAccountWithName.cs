@@ -57,9 +57,12 @@ namespace MATS.Classes
             string retValue = string.Empty;
             try
             {
-                if (clientNameList.ContainsKey(clientCode))
+                lock (clientNameList)
                 {
-                    return clientNameList[clientCode];
+                    if (clientNameList.ContainsKey(clientCode))
+                    {
+                        return clientNameList[clientCode];
+                    }
                 }
             }
             catch (Exception ex)
@@ -134,9 +137,12 @@ namespace MATS.Classes
                         // Add throws on a client code already present, and that ends the loop.
                         // Earlier entries stay and later ones are not added, which includes a
                         // second load of the same list.
-                        foreach (TalvoFen.Classes.ClientAccountListData acc in e.ParsedData.adata)
+                        lock (clientNameList)
                         {
-                            clientNameList.Add(acc.ClientCode, acc.ClientName);
+                            foreach (TalvoFen.Classes.ClientAccountListData acc in e.ParsedData.adata)
+                            {
+                                clientNameList.Add(acc.ClientCode, acc.ClientName);
+                            }
                         }
                     }
                     catch (Exception ex)

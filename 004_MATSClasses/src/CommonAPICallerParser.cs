@@ -63,15 +63,16 @@ namespace MATS.Classes
         }
 
         /// <summary>
-        /// Also re-enables the panel. The received text is appended to the log only when it is not
-        /// blank.
+        /// Also re-enables the panel, except when the panel itself failed (M1-001). The received
+        /// text is appended to the log only when it is not blank.
         /// </summary>
         private void SetStatusLabel(string callerName, Exception exception, string receivedText = "")
         {
             try
             {
                 callerInfo.CallerStatusLabel.Text = "[" + callerName + "] " + exception.Message;
-                SetResult(true);
+                if (callerName != "M1-001")
+                    SetResult(true);
                 if (string.IsNullOrWhiteSpace(receivedText))
                 {
                     AppControlBox.LogError(callerName, exception.ToString());

@@ -71,13 +71,14 @@ namespace MATS.Classes
 
         public void NotifySymbol(string sectorCode, string marketCode, string symbolCode)
         {
-            // With no subscribers the event is null, so this returns early instead of throwing.
-            // Handlers run on the calling thread, in subscription order.
+            // With no subscribers the event is null, so this returns early instead of throwing;
+            // the handlers are read once, so one leaving meanwhile changes nothing here. Handlers
+            // run on the calling thread, in subscription order.
             if (OnDataReceived == null) return;
 
             DataReceivedEventArgs arg = new DataReceivedEventArgs(sectorCode, marketCode, symbolCode);
 
-            OnDataReceived(this, arg);
+            OnDataReceived?.Invoke(this, arg);
         }
     }
 }

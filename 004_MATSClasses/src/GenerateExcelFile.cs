@@ -21,12 +21,13 @@ namespace MATS.Classes
 
         public void GetExposureWatchData(DataGridView[] dataGridView)
         {
+            Microsoft.Office.Interop.Excel._Application excel = null;
             try
             {
                 // Holds zero-based grid column indexes that must not be merged down in the second
                 // table's header.
                 tempArray = new List<int>();
-                Microsoft.Office.Interop.Excel._Application excel = new Microsoft.Office.Interop.Excel.Application();
+                excel = new Microsoft.Office.Interop.Excel.Application();
                 Microsoft.Office.Interop.Excel._Workbook workbook = excel.Workbooks.Add(System.Type.Missing);
                 this.worksheet = (Microsoft.Office.Interop.Excel._Worksheet)workbook.Sheets["Sheet1"];
                 this.worksheet = (Microsoft.Office.Interop.Excel._Worksheet)workbook.ActiveSheet;
@@ -75,10 +76,10 @@ namespace MATS.Classes
 
                 // Draws an outer border round the first pair block only, rows 1 to 7.
                 Microsoft.Office.Interop.Excel.Range oRange = worksheet.get_Range("A1:B7", Type.Missing);
-                oRange.Borders[XlBordersIndex.xlEdgeBottom].Color = System.Drawing.Color.Black;
-                oRange.Borders[XlBordersIndex.xlEdgeRight].Color = System.Drawing.Color.Black;
-                oRange.Borders[XlBordersIndex.xlEdgeLeft].Color = System.Drawing.Color.Black;
-                oRange.Borders[XlBordersIndex.xlEdgeTop].Color = System.Drawing.Color.Black;
+                oRange.Borders[XlBordersIndex.xlEdgeBottom].Color = ColorTranslator.ToOle(System.Drawing.Color.Black);
+                oRange.Borders[XlBordersIndex.xlEdgeRight].Color = ColorTranslator.ToOle(System.Drawing.Color.Black);
+                oRange.Borders[XlBordersIndex.xlEdgeLeft].Color = ColorTranslator.ToOle(System.Drawing.Color.Black);
+                oRange.Borders[XlBordersIndex.xlEdgeTop].Color = ColorTranslator.ToOle(System.Drawing.Color.Black);
 
                 //5
 
@@ -146,13 +147,13 @@ namespace MATS.Classes
                         }
                     }
                 }
-                // Counts the non-blank data rows so that grid row 2 is written after them. With 4
-                // such rows it goes on row 15.
+                // Finds the sheet row after the last written data row so that grid row 2 is
+                // written after them. With data in grid rows 3 to 6 it goes on row 15.
                 for (int i = 3; i < dataGridView[4].Rows.Count; i++)
                 {
                     if (dataGridView[4].Rows[i].Cells[0].Value != null && !string.IsNullOrWhiteSpace(dataGridView[4].Rows[i].Cells[0].Value.ToString()))
                     {
-                        startRowForOneTimexposure++;
+                        startRowForOneTimexposure = i + 9;
                     }
                 }
                 for (int j = 0; j < dataGridView[4].Columns.Count - 1; j++)
@@ -215,9 +216,14 @@ namespace MATS.Classes
             }
             catch (Exception ex)
             {
-                // Any failure, including one rethrown by the merge helpers, ends up here. Excel
-                // stays open and hidden, holding whatever was written so far.
+                // Any failure, including one rethrown by the merge helpers, ends up here. The
+                // hidden Excel is closed without saving what was written so far.
                 AppControlBox.LogError("GetExposureWatchData", ex.ToString());
+                if (excel != null)
+                {
+                    excel.DisplayAlerts = false;
+                    excel.Quit();
+                }
             }
         }
         /// <summary>

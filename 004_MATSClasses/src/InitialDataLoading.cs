@@ -167,8 +167,8 @@ namespace MATS.Classes
 
 
         /// <summary>
-        /// If a subscriber throws, the catch calls this method again, which calls the same
-        /// subscriber; a handler that always throws recurses until the stack overflows.
+        /// If a subscriber throws, the catch reports it once through this method again; a second
+        /// failure there is only logged.
         /// </summary>
         private void EchoBackData(String callerName, Boolean isCompleted, String statusText, String errorText)
         {
@@ -183,7 +183,8 @@ namespace MATS.Classes
             catch (Exception ex)
             { 
                 AppControlBox.LogError("EchoBackData", ex.ToString());
-                EchoBackData("EchoBackData", false, String.Empty, "System Error .....");
+                if (callerName != "EchoBackData")
+                    EchoBackData("EchoBackData", false, String.Empty, "System Error .....");
             }        
         }
 

@@ -13,8 +13,8 @@ namespace MATS.Classes
         private DranevexOrderMessage orderMessage = null;
         private WebApiData orderDataAPI = null;
         /// <summary>
-        /// Holds only the key of the latest send. The reply handler reads whatever value is current
-        /// when a reply is parsed.
+        /// Holds only the key of the latest send. A reply confirms the key it carries itself
+        /// (ordKey).
         /// </summary>
         private string orderHashKey = string.Empty;
 
@@ -251,9 +251,8 @@ namespace MATS.Classes
         }
 
         /// <summary>
-        /// A failed reply shows the server's message. A successful one sends the current
-        /// orderHashKey on the order socket, and that includes stop-loss orders sent through the
-        /// API.
+        /// A failed reply shows the server's message. A successful one sends the reply's own key
+        /// on the order socket, and that includes stop-loss orders sent through the API.
         /// </summary>
         private void OrderMessage_ParsedOrderMsg(object sender, DranevexOrderMessage.OrderMsgEventArgs e)
         {
@@ -265,7 +264,7 @@ namespace MATS.Classes
                     return;
                 }
 
-                AppControlBox.OrderSocketConnection.SendOrderKeyValue(orderHashKey);
+                AppControlBox.OrderSocketConnection.SendOrderKeyValue(e.ParsedData.ordKey);
             }
             catch (Exception er)
             {

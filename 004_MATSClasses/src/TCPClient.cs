@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -97,6 +98,8 @@ namespace MATS.Classes
                 AppControlBox.LogSocketOut("Client has been Connected", LogType.Connectivity);
 
                 string recieveText = string.Empty;
+                // Keeps the bytes of a character split between two reads until the rest arrives.
+                Decoder utf8 = Encoding.UTF8.GetDecoder();
 
                 while (!isClosed)
                 {
@@ -112,9 +115,10 @@ namespace MATS.Classes
                             AppControlBox.WindowMainForm.NewtorkDisconnection();
                             break;
                         }
-                        // Decoding a 1024-byte chunk on its own can split a multi-byte UTF-8
-                        // character across two reads.
-                        recieveText = Encoding.UTF8.GetString(receiveBuffer, 0, index);
+                        // A multi-byte UTF-8 character split across two reads is decoded whole.
+                        char[] receivedChars = new char[utf8.GetCharCount(receiveBuffer, 0, index)];
+                        utf8.GetChars(receiveBuffer, 0, index, receivedChars, 0);
+                        recieveText = new string(receivedChars);
 
                         if (!string.IsNullOrWhiteSpace(recieveText))
                         {
@@ -136,6 +140,11 @@ namespace MATS.Classes
                 AppControlBox.LogError("StartClientSocketConnection", ex.ToString());
                 AppControlBox.WindowMainForm.NewtorkDisconnection();
             }
+            finally
+            {
+                // Nothing reconnects this link: its socket and heartbeat end with the loop.
+                CloseConnection();
+            }
         }
 
         /// <summary>
@@ -152,9 +161,10 @@ namespace MATS.Classes
 
                 foreach (var val in arr)
                 {
-                    // A piece counts as complete only if it starts with a quote and ends with a
-                    // brace; anything else is kept and joined with the next chunk.
-                    if (val.StartsWith(@"""") && val.EndsWith(@"}"))
+                    // A piece counts as complete only if it starts with a quote and closes the
+                    // message's opening brace, not just an inner one; anything else is kept and
+                    // joined with the next chunk.
+                    if (val.StartsWith(@"""") && val.Count(c => c == '}') > val.Count(c => c == '{'))
                     {
                         ParseSocketMessage(dataStartingText + val);
                         // This clears the buffer even when an earlier incomplete piece in the same
@@ -192,8 +202,8 @@ namespace MATS.Classes
             try
             {
                 System.Timers.Timer heartBeatTimer = new System.Timers.Timer();
-                // The heartbeat fires every 10 seconds on a thread-pool thread, without taking
-                // lockDataSend.
+                // The heartbeat fires every 10 seconds on a thread-pool thread and, like
+                // SendMessage, sends under lockDataSend.
                 heartBeatTimer.Interval = 10000;
                 heartBeatTimer.AutoReset = true;
                 heartBeatTimer.Elapsed += (s, a) =>
@@ -205,8 +215,11 @@ namespace MATS.Classes
                     }
                     try
                     {
-                        clientSocket.Send(Encoding.ASCII.GetBytes("0,HB"));
-                        AppControlBox.LogSocketOut("TCPClient-> 0,HB", LogType.FeedOut);
+                        lock (lockDataSend)
+                        {
+                            clientSocket.Send(Encoding.ASCII.GetBytes("0,HB"));
+                            AppControlBox.LogSocketOut("TCPClient-> 0,HB", LogType.FeedOut);
+                        }
                     }
                     catch (Exception ex)
                     {

@@ -14,13 +14,14 @@ namespace MATS.Classes
         {
             try
             {
-                string userSettingsPath = Application.StartupPath + "\\logs\\UserProfileSettings" + AppControlBox.CurrentUserName + ".ini";
+                string userSettingsPath = Application.StartupPath + "\\settings\\UserProfileSettings" + AppControlBox.CurrentUserName + ".ini";
 
                 if (File.Exists(userSettingsPath))
                 {
-                    // An empty file makes DeserializeObject return null, and the next lines would then
-                    // fail on a null reference.
-                    AppControlBox.userSavedSettings = JsonConvert.DeserializeObject<UserSavedSettings>(File.ReadAllText(userSettingsPath));
+                    // An empty file makes DeserializeObject return null; it then counts as missing.
+                    // The global preferences are the saved ones, so the defaults below land there.
+                    AppControlBox.userSavedSettings = JsonConvert.DeserializeObject<UserSavedSettings>(File.ReadAllText(userSettingsPath)) ?? AppControlBox.userSavedSettings;
+                    AppControlBox.CustomPreferences = AppControlBox.userSavedSettings.CustomPreferences = AppControlBox.userSavedSettings.CustomPreferences ?? new Dictionary<object, object>();
 
                     Dictionary<object, object> customPrefs = new Dictionary<object, object>();
 
@@ -76,15 +77,15 @@ namespace MATS.Classes
                             {
                                 if (AppControlBox.userSavedSettings.CustomPreferences == null)
                                 {
-                                    AppControlBox.userSavedSettings.CustomPreferences = new Dictionary<object, object>();
+                                    AppControlBox.CustomPreferences = AppControlBox.userSavedSettings.CustomPreferences = new Dictionary<object, object>();
                                 }
                                 else
                                 {
-                                    // From here, the global dictionary and the saved dictionary
-                                    // are the same instance, so defaults added through the global
-                                    // below also land in the saved settings.
                                     AppControlBox.CustomPreferences = AppControlBox.userSavedSettings.CustomPreferences;
                                 }
+                                // From here, in both branches, the global dictionary and the saved
+                                // dictionary are the same instance, so defaults added through the
+                                // global below also land in the saved settings.
 
                                 // The defaults go into a fresh dictionary, because
                                 // LoadCustomPreferences uses Add and would throw on keys already
@@ -158,7 +159,7 @@ namespace MATS.Classes
                             // branch above.
                             if (AppControlBox.userSavedSettings.CustomPreferences == null)
                             {
-                                AppControlBox.userSavedSettings.CustomPreferences = new Dictionary<object, object>();
+                                AppControlBox.CustomPreferences = AppControlBox.userSavedSettings.CustomPreferences = new Dictionary<object, object>();
                             }
                             else
                             {
@@ -219,7 +220,7 @@ namespace MATS.Classes
                             // above.
                             if (AppControlBox.userSavedSettings.CustomPreferences == null)
                             {
-                                AppControlBox.userSavedSettings.CustomPreferences = new Dictionary<object, object>();
+                                AppControlBox.CustomPreferences = AppControlBox.userSavedSettings.CustomPreferences = new Dictionary<object, object>();
                             }
                             else
                             {

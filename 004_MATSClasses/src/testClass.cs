@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace MATS.Classes
 {
     /// <summary>
-    /// Base form that exposes button1 to subclasses; its constructor runs no layout code.
+    /// Base form that exposes button1 to subclasses; its constructor lays out the button.
     /// </summary>
     public class testClass : Form
     {
@@ -12,6 +12,7 @@ namespace MATS.Classes
 
         public testClass()
         {
+            InitializeComponent();
         }
 
         private void InitializeComponent()

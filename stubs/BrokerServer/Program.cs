@@ -89,6 +89,8 @@ namespace BrokerServer
         private int orderNumber = 0;
         /// <summary>Each local time difference a client reported, as "user secDif curUtc".</summary>
         public readonly List<string> TimeDifferences = new List<string>();
+        /// <summary>Each order key a client confirmed on its orders link after a web service reply.</summary>
+        public readonly List<string> ConfirmedKeys = new List<string>();
         private readonly HttpServer http;
         private readonly Dictionary<string, Func<Request, object>> routes;
         /// <summary>WebSocket feeds on Port+1..Port+4: statistics and statuses, order book, price book, orders.</summary>
@@ -316,7 +318,10 @@ namespace BrokerServer
         {
             Func<string, string> field = k => f.ContainsKey(k) ? f[k] : string.Empty;
             if (action == "ordKey")
+            {
+                ConfirmedKeys.Add(field("ordHash"));
                 return null;
+            }
             if (action == "pushOrder" || action == "pushSLO" || action == "pushNdmOrder")
             {
                 bool ndm = action == "pushNdmOrder";

@@ -114,6 +114,20 @@ namespace Tests.MATS
         }
 
         [Fact]
+        public void AStartUpReportWhoseHandlerThrowsIsReportedOnceMoreAndNoFurther()
+        {
+            AppControlBox.ServerURL = "http://127.0.0.1:9";
+            var reports = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var loading = new InitialDataLoading();
+            loading.EchoBack += (s, e) => { reports.Enqueue(e.CallerName); throw new InvalidOperationException(e.ErrorText); };
+
+            loading.LoadSymbolList();
+            Ui.WaitFor(() => reports.Count == 2);
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal(new[] { "SL", "EchoBackData" }, reports);
+        }
+
+        [Fact]
         public void WrongPasswordShowsTheServersMessageAndAnEmptyOneIsRefused()
         {
             var form = Login("trader1", "wrong");

@@ -89,5 +89,26 @@ namespace Tests.MATS
                 AppControlBox.IsChinaBasedSystem = false;
             }
         }
+
+        [Fact]
+        public void ServerTimeIsReadWhateverTheCultureCallsAMAndPM()
+        {
+            SetSession();
+            MAINFORM form = Ui.Run(() =>
+            {
+                var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ko-KR");
+                try { return new MAINFORM(); }
+                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            });
+            try
+            {
+                Ui.Run(() => Assert.StartsWith("10:00:", Ui.Field<ToolStripLabel>(form, "tslCurrentServerTime").Text));
+            }
+            finally
+            {
+                Ui.Run(() => form.Dispose());
+            }
+        }
     }
 }

@@ -100,15 +100,29 @@ namespace Tests.MATS
         {
             LoggedIn();
             AppControlBox.ApplicationOrderMode = OrderMode.API;
-            Buy("500", Last("OGDC") - 5);
-            Ui.WaitFor(() => Outstanding().Any(r => (string)r.Cells["dgvcScrip"].Value == "OGDC"));
-            Assert.Single(server.OpenOrders);
+            // A second ticket sent before the first reply: each reply confirms its own order's key.
+            string price = (Last("OGDC") - 5).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+            Ui.Run(() =>
+            {
+                main.windowMarketWatch.Activate();
+                foreach (string volume in new[] { "500", "300" })
+                {
+                    Ui.Field<ToolStripMenuItem>(main, "tsmiBuyOrder").PerformClick();
+                    FrmOrder order = Ui.Field<FrmOrder>(main, "orderWindow");
+                    Ui.Field<TextBox>(order, "txbVolume").Text = volume;
+                    Ui.Field<TextBox>(order, "txbPrice").Text = price;
+                    Ui.Field<Button>(order, "btnSend").PerformClick();
+                }
+            });
+            Ui.WaitFor(() => Outstanding().Count(r => (string)r.Cells["dgvcScrip"].Value == "OGDC") == 2);
+            Ui.WaitFor(() => { lock (server) return server.ConfirmedKeys.Count == 2; });
+            Assert.Equal(server.OpenOrders.Values.Select(o => o.ordHash).OrderBy(k => k), server.ConfirmedKeys.OrderBy(k => k));
 
             Buy("1000", Last("OGDC") + 1);
-            Ui.WaitFor(() => MessageShown("Filled: H2 OGDC 1000"));
+            Ui.WaitFor(() => MessageShown("Filled: H3 OGDC 1000"));
             Ui.Run(() => Assert.Contains(Ui.Field<DataGridView>(AppControlBox.WindowTradeLog, "dgvLogs").Rows.Cast<DataGridViewRow>(),
-                r => (string)r.Cells["dgvcHouseOrderNo"].Value == "H2" && (int)r.Cells["dgvcFilled"].Value == 1000));
-            Ui.Run(() => Assert.Single(Outstanding()));
+                r => (string)r.Cells["dgvcHouseOrderNo"].Value == "H3" && (int)r.Cells["dgvcFilled"].Value == 1000));
+            Ui.Run(() => Assert.Equal(2, Outstanding().Length));
         }
 
         [Fact]

@@ -95,9 +95,12 @@ namespace Tests.MATS
             Ui.Run(() => Ui.Field<ToolStripMenuItem>(main, "tsmiAccountStatement").PerformClick());
             Form statement = OpenForm("FrmAccountStatement");
             Button download = Ui.Field<Button>(statement, "btnDownloadPDF");
+            bool offThread = false;
+            download.EnabledChanged += (s, e) => offThread |= download.InvokeRequired;
             Ui.Run(() => download.PerformClick());
             Ui.WaitFor(() => { lock (server) return server.PdfLinks.Count == 1; });
             Ui.WaitFor(() => download.Enabled);
+            Assert.False(offThread);
             Assert.StartsWith("%PDF", new WebClient().DownloadString(server.PdfLinks[0]));
 
             var button = Ui.Run(() => { var b = new Button(); statement.Controls.Add(b); return b; });

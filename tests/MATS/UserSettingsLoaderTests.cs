@@ -45,6 +45,38 @@ namespace Tests.MATS
         }
 
         [Fact]
+        public void SavedSettingsWithoutCustomPreferencesGetTheDefaultsInBothLoads()
+        {
+            AppControlBox.BrokerCode = "000";
+            AppControlBox.CurrentUserName = "nopreferences";
+            AppControlBox.CustomPreferences = null;
+            string folder = Path.Combine(Application.StartupPath, "settings");
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "UserProfileSettingsnopreferences.ini");
+            File.WriteAllText(file, JsonConvert.SerializeObject(new UserSavedSettings { SymbolListMarketByOrder = new Dictionary<int, string> { { 0, "REG_PSO" } } }));
+            try
+            {
+                new UserSettingsLoader().Load(new UserProfileSettings());
+                Assert.Equal("Legacy", AppControlBox.userSavedSettings.CustomPreferences["ExposureWatchWindow"]);
+                Assert.Same(AppControlBox.userSavedSettings.CustomPreferences, AppControlBox.CustomPreferences);
+
+                AppControlBox.userSavedSettings = new UserSavedSettings();
+                AppControlBox.CustomPreferences = null;
+                new UserSettingsLoader().Load();
+                Assert.Equal("REG_PSO", AppControlBox.userSavedSettings.SymbolListMarketByOrder[0]);
+                Assert.Equal(true, AppControlBox.userSavedSettings.CustomPreferences["ToolBar"]);
+                Assert.Same(AppControlBox.userSavedSettings.CustomPreferences, AppControlBox.CustomPreferences);
+
+                File.WriteAllText(file, string.Empty);
+                new UserSettingsLoader().Load();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void ServerProfileIsDecompressedForItsBrokers()
         {
             AppControlBox.BrokerCode = "526";

@@ -57,6 +57,15 @@ namespace Tests.MATS
         }
 
         [Fact]
+        public void ACallerWithoutItsPanelShowsTheErrorOnItsStatusLabel()
+        {
+            var label = new System.Windows.Forms.ToolStripStatusLabel();
+            new CommonAPICallerParser(new global::MATS.Classes.ObjectInfo.CommonAPICallerObjectInfo { CallerStatusLabel = label })
+                .GetWebResponse(new[] { "http://127.0.0.1:" + FreePort() + "/api/clientCode", "POST", "0" });
+            Assert.StartsWith("[M1-001] ", label.Text);
+        }
+
+        [Fact]
         public void AFailedConnectionIsNotCompleted()
         {
             var api = new WebApiData("http://127.0.0.1:" + FreePort() + "/api/exchangeStatistics");

@@ -171,7 +171,7 @@ namespace MATS
         private void SetServerTime(string serverDateTime)
         {
             AppControlBox.CurrentServerDate2 = serverDateTime;
-            tsClientServeDifference = DateTime.Now - DateTime.ParseExact(serverDateTime, "dd-MM-yyyy hh:mm:ss tt", null);
+            tsClientServeDifference = DateTime.Now - DateTime.ParseExact(serverDateTime, "dd-MM-yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
             if (!isLocalTimeDiffSent)
             {
                 isLocalTimeDiffSent = true;

@@ -352,7 +352,7 @@ namespace MATS
                 // the Windows Forms synchronization context on this thread; read any earlier,
                 // Current could still be null and LoadInitialSettings would fail to post.
                 synchronizationContext = SynchronizationContext.Current;
-                // Stays off unless GetTradeLogDataIM fails.
+                // Stays off until GetTradeLogDataIM has made the log windows, or has failed.
                 this.MinimizeBox = false;
 
                 this.Text = AppControlBox.ProductName + "-" + AppControlBox.CompanyName +
@@ -451,11 +451,11 @@ namespace MATS
                 {
                     ClientAccountWithName.GetClientInfoDetails();
                 }
+                this.MinimizeBox = true;
             }
             catch (Exception ex)
             {
-                // The minimise box, turned off in the constructor, is turned back on only in this
-                // failure path.
+                // The minimise box, turned off in the constructor, is turned back on here too.
                 this.MinimizeBox = true;
                 AppControlBox.LogError("GetTradeLogDataIM", ex.ToString());
             }

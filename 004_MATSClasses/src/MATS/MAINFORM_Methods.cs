@@ -193,10 +193,10 @@ namespace MATS
         {
             try
             {
-                // "hh" with "tt" is a 12-hour clock with AM/PM, and the null provider means the
-                // current culture's AM/PM strings. If parsing fails, the error is logged and the
-                // previous fields and label stay as they were.
-                dtServerDateTime = DateTime.ParseExact(AppControlBox.CurrentServerDate, "dd-MM-yyyy hh:mm:ss tt", null);
+                // "hh" with "tt" is a 12-hour clock with the server's AM/PM, read the same in every
+                // culture. If parsing fails, the error is logged and the previous fields and label
+                // stay as they were.
+                dtServerDateTime = DateTime.ParseExact(AppControlBox.CurrentServerDate, "dd-MM-yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                 // This is the PC clock minus the server clock, kept so the server time can be
                 // shown without asking the server again. Example: server 10:00:00 AM and PC
                 // 10:00:05 gives +5 s, and the label shows Now − 5 s. tsElpasedTimeDifference
@@ -219,7 +219,7 @@ namespace MATS
         {
             // There is no try/catch here, so a parse failure goes to the caller. This reads
             // CurrentServerDate2, not CurrentServerDate.
-            DateTime serverDateTime = DateTime.ParseExact(AppControlBox.CurrentServerDate2, "dd-MM-yyyy hh:mm:ss tt", null);
+            DateTime serverDateTime = DateTime.ParseExact(AppControlBox.CurrentServerDate2, "dd-MM-yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
             TimeSpan clientServeDifferenceApi = DateTime.Now - serverDateTime;
 
             int retryCount = 0;

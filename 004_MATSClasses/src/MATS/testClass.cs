@@ -10,6 +10,7 @@ namespace MATS
 
         public testClass()
         {
+            InitializeComponent();
         }
 
         private void norrinex(string abc)
@@ -43,14 +44,14 @@ namespace MATS
 
     /// <summary>
     /// The base class InitializeComponent is private, so the call here binds to this class's own
-    /// version and the base button1 stays null.
+    /// version; button1 comes from the base constructor.
     /// </summary>
     class TestFormClass:testClass
     {
         public TestFormClass():base()
         {
             InitializeComponent();
-            // button1 is never assigned in this class, so null is passed to Controls.Add.
+            // button1 is made by the base constructor and is already one of the controls.
             this.Controls.Add(button1);
         }
         private void InitializeComponent()

@@ -131,6 +131,7 @@ namespace MATS.Controllers
             {
                 loginForm.btnApply.Enabled = true;
                 AppControlBox.LogError("CreateChangePasswordRequest", ex.ToString());
+                UpdateCaller(false, ex.Message);
             }
         }
 
@@ -168,6 +169,7 @@ namespace MATS.Controllers
             {
                 loginForm.btnApply.Enabled = true;
                 AppControlBox.LogError("ChangePasswordAPI_OnReceivedData", ex.ToString());
+                UpdateCaller(false, ex.Message);
             }
         }
 

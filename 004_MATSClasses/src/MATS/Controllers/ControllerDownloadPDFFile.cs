@@ -79,9 +79,9 @@ namespace MATS.Controllers
         {
             try
             {
-                // Runs on a thread-pool thread, so the control updates inside it happen off the UI
-                // thread.
-                Task.Run(() =>
+                // Arrives on a thread-pool thread; the work is posted to the button's UI thread,
+                // where its controls may be changed.
+                btnDownloadPDF.BeginInvoke((Action)(() =>
                 {
                     try
                     {
@@ -100,7 +100,7 @@ namespace MATS.Controllers
                         btnDownloadPDF.Enabled = true;
                         AppControlBox.LogError("E1-002T", ex.ToString());
                     }
-                });
+                }));
             }
             catch (Exception ex)
             {
@@ -113,7 +113,7 @@ namespace MATS.Controllers
         {
             try
             {
-                Task.Run(() =>
+                btnDownloadPDF.BeginInvoke((Action)(() =>
                 {
                     try
                     {
@@ -146,7 +146,7 @@ namespace MATS.Controllers
                         btnDownloadPDF.Enabled = true;
                         AppControlBox.LogError("E1-003T", ex.ToString());
                     }
-                });
+                }));
             }
             catch (Exception ex)
             {
