@@ -74,11 +74,12 @@ namespace MATS.Classes
             // With no subscribers the event is null, so this returns early instead of throwing;
             // the handlers are read once, so one leaving meanwhile changes nothing here. Handlers
             // run on the calling thread, in subscription order.
-            if (OnDataReceived == null) return;
+            DataReceivedEventHandler handlers = OnDataReceived;
+            if (handlers == null) return;
 
             DataReceivedEventArgs arg = new DataReceivedEventArgs(sectorCode, marketCode, symbolCode);
 
-            OnDataReceived?.Invoke(this, arg);
+            handlers(this, arg);
         }
     }
 }

@@ -100,6 +100,7 @@ namespace MATS.Classes
                 string recieveText = string.Empty;
                 // Keeps the bytes of a character split between two reads until the rest arrives.
                 Decoder utf8 = Encoding.UTF8.GetDecoder();
+                char[] receivedChars = new char[Encoding.UTF8.GetMaxCharCount(1024)];
 
                 while (!isClosed)
                 {
@@ -116,9 +117,7 @@ namespace MATS.Classes
                             break;
                         }
                         // A multi-byte UTF-8 character split across two reads is decoded whole.
-                        char[] receivedChars = new char[utf8.GetCharCount(receiveBuffer, 0, index)];
-                        utf8.GetChars(receiveBuffer, 0, index, receivedChars, 0);
-                        recieveText = new string(receivedChars);
+                        recieveText = new string(receivedChars, 0, utf8.GetChars(receiveBuffer, 0, index, receivedChars, 0));
 
                         if (!string.IsNullOrWhiteSpace(recieveText))
                         {

@@ -35,12 +35,15 @@ namespace Tests.MATS
             Ui.Run(() => { main.windowMarketWatch.Activate(); Ui.Field<ToolStripMenuItem>(main, "tsmiBuyOrder").PerformClick(); });
             FrmOrder order = Ui.Field<FrmOrder>(main, "orderWindow");
             Ui.WaitFor(() => Ui.Stacking(order) > Ui.Stacking(main.windowMarketWatch));
-            Ui.Run(() =>
-            {
-                Ui.Field<TextBox>(order, "txbVolume").Text = volume;
-                Ui.Field<TextBox>(order, "txbPrice").Text = price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
-                Ui.Field<Button>(order, "btnSend").PerformClick();
-            });
+            Ui.Run(() => Send(order, volume, price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)));
+        }
+
+        /// <summary>Fills the open ticket and sends it; on the UI thread.</summary>
+        static void Send(FrmOrder order, string volume, string price)
+        {
+            Ui.Field<TextBox>(order, "txbVolume").Text = volume;
+            Ui.Field<TextBox>(order, "txbPrice").Text = price;
+            Ui.Field<Button>(order, "btnSend").PerformClick();
         }
 
         DataGridViewRow[] Outstanding()
@@ -108,10 +111,7 @@ namespace Tests.MATS
                 foreach (string volume in new[] { "500", "300" })
                 {
                     Ui.Field<ToolStripMenuItem>(main, "tsmiBuyOrder").PerformClick();
-                    FrmOrder order = Ui.Field<FrmOrder>(main, "orderWindow");
-                    Ui.Field<TextBox>(order, "txbVolume").Text = volume;
-                    Ui.Field<TextBox>(order, "txbPrice").Text = price;
-                    Ui.Field<Button>(order, "btnSend").PerformClick();
+                    Send(Ui.Field<FrmOrder>(main, "orderWindow"), volume, price);
                 }
             });
             Ui.WaitFor(() => Outstanding().Count(r => (string)r.Cells["dgvcScrip"].Value == "OGDC") == 2);

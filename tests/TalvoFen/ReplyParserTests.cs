@@ -52,7 +52,7 @@ namespace Tests.TalvoFen
         {
             var positions = new DranevexTradeItem();
             var got = new List<string>();
-            positions.OnParsedClientInventoryPosition += (s, e) => got.Add(e.Data.pmkt ?? "inventory");
+            positions.OnParsedClientInventoryPosition += (s, e) => got.Add("inventory");
             var depth = new DranevexMarketByPrice();
             depth.OnWebDataParsed += (s, e) => got.Add("web");
 

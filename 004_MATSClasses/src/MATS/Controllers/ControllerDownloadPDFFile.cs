@@ -1,4 +1,3 @@
-using System.Threading.Tasks;
 using TalvoFen.Parser;
 using MATS.Classes;
 using System;
