@@ -15,6 +15,7 @@
 // data. It is no trading system: it keeps its state in memory for as long as it runs.
 using Newtonsoft.Json;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -85,7 +86,7 @@ namespace BrokerServer
         /// <summary>Every order taken, for the activity logs.</summary>
         private readonly List<OrderFixResponse> allOrders = new List<OrderFixResponse>();
         /// <summary>The orders link of each user, by WebSocket session id.</summary>
-        public readonly Dictionary<string, User> orderLinks = new Dictionary<string, User>();
+        public readonly ConcurrentDictionary<string, User> orderLinks = new ConcurrentDictionary<string, User>();
         private int orderNumber = 0;
         /// <summary>Each local time difference a client reported, as "user secDif curUtc".</summary>
         public readonly List<string> TimeDifferences = new List<string>();
@@ -251,11 +252,14 @@ namespace BrokerServer
                 }
             }
 
-            /// <summary>A closed orders link takes no more replies.</summary>
+            /// <summary>
+            /// A closed orders link takes no more replies. The server's lock is not taken: the library
+            /// closes links under its own lock, which a frame sent under the server's lock waits for.
+            /// </summary>
             protected override void OnClose(CloseEventArgs e)
             {
-                lock (Server)
-                    Server.orderLinks.Remove(ID);
+                User closed;
+                Server.orderLinks.TryRemove(ID, out closed);
             }
         }
 

@@ -20,13 +20,17 @@ namespace Tests.MATS
         public static readonly string Data = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/BrokerServer/data"));
         public readonly BrokerServer.Server server;
 
+        static int nextPort = 20000;
+
         public StandIn()
         {
             // The server takes five ports in a row, below the range the system gives out for
-            // outgoing connections.
-            int port = 20000;
+            // outgoing connections; each test takes new ones, so that no kept-alive connection to
+            // an earlier test's server is reused.
+            int port = nextPort;
             while (!Enumerable.Range(port, 5).All(Free))
-                port = 20000 + new Random().Next(2000) * 5;
+                port += 5;
+            nextPort = port + 5;
             server = new BrokerServer.Server(port, Data);
             server.Start();
 
