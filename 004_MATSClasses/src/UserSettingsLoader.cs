@@ -271,9 +271,12 @@ namespace MATS.Classes
             }
             catch (Exception ex)
             {
-                // Exceptions are logged and not rethrown. userSavedSettings keeps whatever state
-                // it had reached when the failure happened.
+                // Exceptions are logged and not rethrown. Saved JSON or a server profile that cannot
+                // be read counts as missing; after any other failure userSavedSettings keeps
+                // whatever state it had reached.
                 AppControlBox.LogError("Load", ex.ToString());
+                if (ex is JsonException || ex is FormatException || ex is InvalidDataException)
+                    LoadDefaultSettings(userProfileSettings);
             }
         }
 

@@ -103,6 +103,20 @@ namespace Tests.MATS
             Assert.Equal("Top", AppControlBox.CustomPreferences["PsxToolBarPosition"]);
             Assert.Equal("Legacy", AppControlBox.CustomPreferences["ExposureWatchWindow"]);
             Assert.Equal(6, AppControlBox.userSavedSettings.FontWindowSettings.Count);
+
+            // A saved file or server profile that cannot be read gives the same defaults.
+            string file = Path.Combine(Application.StartupPath, "settings", "UserProfileSettingsnofileuser.ini");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "{\"SymbolListMarketByOrder\": {0: ");
+            AppControlBox.userSavedSettings = new UserSavedSettings();
+            new UserSettingsLoader().Load(new UserProfileSettings { MBPSymbolList = new Dictionary<int, string> { { 0, "REG_PSO" } } });
+            File.Delete(file);
+            Assert.Equal("REG_PSO", AppControlBox.userSavedSettings.SymbolListMarketByPrice[0]);
+
+            AppControlBox.BrokerCode = "526";
+            AppControlBox.userSavedSettings = new UserSavedSettings();
+            new UserSettingsLoader().Load(new UserProfileSettings { UserCompleteProfile = "bm90IGJyb3RsaQ==", MBPSymbolList = new Dictionary<int, string> { { 0, "REG_HBL" } } });
+            Assert.Equal("REG_HBL", AppControlBox.userSavedSettings.SymbolListMarketByPrice[0]);
         }
     }
 }
