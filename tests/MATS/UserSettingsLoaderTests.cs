@@ -23,15 +23,21 @@ namespace Tests.MATS
             });
         }
 
+        /// <summary>The user's saved settings file in the client's settings folder, which is made.</summary>
+        static string SettingsFile(string user)
+        {
+            string folder = Path.Combine(Application.StartupPath, "settings");
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, "UserProfileSettings" + user + ".ini");
+        }
+
         [Fact]
         public void LocalSettingsFileIsLoadedAndMergedWithDefaults()
         {
             AppControlBox.BrokerCode = "000";
             AppControlBox.CurrentUserName = "localuser";
             AppControlBox.CustomPreferences = new Dictionary<object, object>();
-            string folder = Path.Combine(Application.StartupPath, "settings");
-            Directory.CreateDirectory(folder);
-            string file = Path.Combine(folder, "UserProfileSettingslocaluser.ini");
+            string file = SettingsFile("localuser");
             File.WriteAllText(file, Saved(Color.Gold));
 
             new UserSettingsLoader().Load(new UserProfileSettings());
@@ -50,9 +56,7 @@ namespace Tests.MATS
             AppControlBox.BrokerCode = "000";
             AppControlBox.CurrentUserName = "nopreferences";
             AppControlBox.CustomPreferences = null;
-            string folder = Path.Combine(Application.StartupPath, "settings");
-            Directory.CreateDirectory(folder);
-            string file = Path.Combine(folder, "UserProfileSettingsnopreferences.ini");
+            string file = SettingsFile("nopreferences");
             File.WriteAllText(file, JsonConvert.SerializeObject(new UserSavedSettings { SymbolListMarketByOrder = new Dictionary<int, string> { { 0, "REG_PSO" } } }));
             try
             {
@@ -105,8 +109,7 @@ namespace Tests.MATS
             Assert.Equal(6, AppControlBox.userSavedSettings.FontWindowSettings.Count);
 
             // A saved file or server profile that cannot be read gives the same defaults.
-            string file = Path.Combine(Application.StartupPath, "settings", "UserProfileSettingsnofileuser.ini");
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            string file = SettingsFile("nofileuser");
             File.WriteAllText(file, "{\"SymbolListMarketByOrder\": {0: ");
             AppControlBox.userSavedSettings = new UserSavedSettings();
             new UserSettingsLoader().Load(new UserProfileSettings { MBPSymbolList = new Dictionary<int, string> { { 0, "REG_PSO" } } });
