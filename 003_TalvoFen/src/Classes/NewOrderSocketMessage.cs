@@ -10,13 +10,13 @@ namespace TalvoFen.Classes
         public string d { get; set; }
         public OrderFixResponse SetOrderMessage()
         {
-            string[] fileddDataArr = d.Split('|');
+            string[] fields = d.Split('|');
             OrderFixResponse orderFixResponse = new OrderFixResponse();
-            string[] aLSTR;
-            for (int i = 0; i < fileddDataArr.Length - 1; i++)
+            string[] tagAndValue;
+            for (int i = 0; i < fields.Length - 1; i++)
             {
-                aLSTR = fileddDataArr[i].Split('=');
-                SetFieldValues(orderFixResponse, aLSTR[0], aLSTR[1]);
+                tagAndValue = fields[i].Split('=');
+                SetFieldValues(orderFixResponse, tagAndValue[0], tagAndValue[1]);
             }
             return orderFixResponse;
         }

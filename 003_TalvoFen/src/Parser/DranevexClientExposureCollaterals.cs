@@ -12,9 +12,9 @@ namespace TalvoFen.Parser
         {
             public Classes.ClientExposureCollaterals ParsedData { get; private set; }
 
-            public ClientExposureCollateralsEventArgs(Classes.ClientExposureCollaterals accountStatement)
+            public ClientExposureCollateralsEventArgs(Classes.ClientExposureCollaterals clientExposureCollaterals)
             {
-                ParsedData = accountStatement;
+                ParsedData = clientExposureCollaterals;
             }
         }
 
@@ -33,9 +33,9 @@ namespace TalvoFen.Parser
         #endregion
 
         #region Private Function
-        private void UpdateData(Classes.ClientExposureCollaterals accountStatement)
+        private void UpdateData(Classes.ClientExposureCollaterals clientExposureCollaterals)
         {
-            ClientExposureCollateralsEventArgs e = new ClientExposureCollateralsEventArgs(accountStatement);
+            ClientExposureCollateralsEventArgs e = new ClientExposureCollateralsEventArgs(clientExposureCollaterals);
             OnParsed(this, e);
 
         }

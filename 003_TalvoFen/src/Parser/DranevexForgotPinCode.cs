@@ -15,17 +15,17 @@ namespace TalvoFen.Parser
             UpdateData(JsonConvert.DeserializeObject<ForgotPinCode>(text));
         }
 
-        private void UpdateData(ForgotPinCode forgotPassword)
+        private void UpdateData(ForgotPinCode forgotPinCode)
         {
-            ForgotPinCodeEventArgs e = new ForgotPinCodeEventArgs(forgotPassword);
+            ForgotPinCodeEventArgs e = new ForgotPinCodeEventArgs(forgotPinCode);
             OnParsed(this, e);
         }
 
         public class ForgotPinCodeEventArgs : EventArgs
         {
-            public ForgotPinCodeEventArgs(ForgotPinCode forgotPassword)
+            public ForgotPinCodeEventArgs(ForgotPinCode forgotPinCode)
             {
-                ParsedData = forgotPassword;
+                ParsedData = forgotPinCode;
             }
 
             public ForgotPinCode ParsedData { get; private set; }

@@ -13,9 +13,9 @@ namespace TalvoFen.Parser
             UpdateData(JsonConvert.DeserializeObject<TalvoFen.Classes.PendingCashWithdrawalRequest>(text, jsonSerializerSetting));
         }
 
-        private void UpdateData(TalvoFen.Classes.PendingCashWithdrawalRequest availableCash)
+        private void UpdateData(TalvoFen.Classes.PendingCashWithdrawalRequest pendingCashWithdrawalRequest)
         {
-            PendingCashWithdrawalRequestEventArgs e = new PendingCashWithdrawalRequestEventArgs(availableCash);
+            PendingCashWithdrawalRequestEventArgs e = new PendingCashWithdrawalRequestEventArgs(pendingCashWithdrawalRequest);
             OnParsed(this, e);
         }
 
@@ -24,9 +24,9 @@ namespace TalvoFen.Parser
 
         public class PendingCashWithdrawalRequestEventArgs : EventArgs
         {
-            public PendingCashWithdrawalRequestEventArgs(TalvoFen.Classes.PendingCashWithdrawalRequest availableCash)
+            public PendingCashWithdrawalRequestEventArgs(TalvoFen.Classes.PendingCashWithdrawalRequest pendingCashWithdrawalRequest)
             {
-                ParsedData = availableCash;
+                ParsedData = pendingCashWithdrawalRequest;
             }
             public TalvoFen.Classes.PendingCashWithdrawalRequest ParsedData { get; private set; }
         }

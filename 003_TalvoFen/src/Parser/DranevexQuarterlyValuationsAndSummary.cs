@@ -24,8 +24,8 @@ namespace TalvoFen.Parser
 
         public void ParseMessage(string text)
         {
-            var tradeItem = JsonConvert.DeserializeObject<QuarterlyValuationsAndSummary>(text);
-            UpdateData(tradeItem);
+            var quarterlyValuationsAndSummary = JsonConvert.DeserializeObject<QuarterlyValuationsAndSummary>(text);
+            UpdateData(quarterlyValuationsAndSummary);
         }
 
         private void UpdateData(QuarterlyValuationsAndSummary quarterlyValuationsAndSummary)

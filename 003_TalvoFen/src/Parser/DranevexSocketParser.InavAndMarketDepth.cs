@@ -59,8 +59,6 @@ namespace TalvoFen.Parser
                 }
 
                 marketByOrder.data = data;
-                marketByOrder.data.aBuy = data.aBuy;
-                marketByOrder.data.aSell = data.aSell;
                 MarketByOrderEventArgs e = new MarketByOrderEventArgs(marketByOrder);
                 OnParsedMarketByOrder(this, e);
             }
@@ -100,8 +98,6 @@ namespace TalvoFen.Parser
                 }
 
                 marketByPrice.data = data;
-                marketByPrice.data.aBuy = data.aBuy;
-                marketByPrice.data.aSell = data.aSell;
                 MarketByPriceEventArgs e = new MarketByPriceEventArgs(marketByPrice);
                 OnParsedMarketByPrice(this, e);
             }

@@ -9,9 +9,7 @@ namespace TalvoFen.Parser
         {
             if (OnParsedMarketFeed != null)
             {
-                MarketFeed marketMessage;
-
-                marketMessage = new MarketFeed()
+                MarketFeed marketMessage = new MarketFeed()
                 {
                     symbol_code = receivedData[0],
                     market_code = receivedData[1],

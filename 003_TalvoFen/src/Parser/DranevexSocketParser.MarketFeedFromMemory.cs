@@ -45,8 +45,8 @@ namespace TalvoFen.Parser
                 AggregatedSellerVolume = GetLongValue(receivedData[23])
             };
 
-            MarketFeedFromMemoryEventArgs asked = new MarketFeedFromMemoryEventArgs(feed);
-            OnParsedMarketFeedMemory(this, asked);
+            MarketFeedFromMemoryEventArgs e = new MarketFeedFromMemoryEventArgs(feed);
+            OnParsedMarketFeedMemory(this, e);
         }
         #endregion
     }

@@ -41,8 +41,8 @@ namespace TalvoFen.Parser
                     AggregatedSellerVolume = GetLongValue(receivedData[23])
 
                 };
-                MarketFeedTypeFromMemoryEventArgs initializeMarketDepth = new MarketFeedTypeFromMemoryEventArgs(marketFeedType);
-                OnParsedMarketFeedType(this, initializeMarketDepth);
+                MarketFeedTypeFromMemoryEventArgs e = new MarketFeedTypeFromMemoryEventArgs(marketFeedType);
+                OnParsedMarketFeedType(this, e);
             }
         }
     }

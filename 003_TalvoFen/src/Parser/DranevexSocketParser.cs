@@ -63,8 +63,8 @@ namespace TalvoFen.Parser
 
         public void ParseSocketMessage(string text)
         {
-            SocketMessageType socketMssageType = JsonConvert.DeserializeObject<SocketMessageType>(text, this.jsonSerializerSettings);
-            switch (socketMssageType.t)
+            SocketMessageType socketMessageType = JsonConvert.DeserializeObject<SocketMessageType>(text, this.jsonSerializerSettings);
+            switch (socketMessageType.t)
             {
                 case "bp":
                     TalvoFen.Classes.RealTimeAnnouncementPucars pucars = JsonConvert.DeserializeObject<TalvoFen.Classes.RealTimeAnnouncementPucars>(text, jsonSerializerSettings);
@@ -205,8 +205,7 @@ namespace TalvoFen.Parser
                     break;
 
                 case "wc":
-                    JsonSerializerSettings wcJsonSerializerSettings = null;
-                    wcJsonSerializerSettings = new JsonSerializerSettings();
+                    JsonSerializerSettings wcJsonSerializerSettings = new JsonSerializerSettings();
                     wcJsonSerializerSettings.DefaultValueHandling = DefaultValueHandling.Include;
                     wcJsonSerializerSettings.NullValueHandling = NullValueHandling.Ignore;
 
@@ -221,7 +220,7 @@ namespace TalvoFen.Parser
                     break;
 
                 default:
-                    throw new InvalidSwitchCaseException("Invalid socket message type. Value:" + socketMssageType.t);
+                    throw new InvalidSwitchCaseException("Invalid socket message type. Value:" + socketMessageType.t);
             }
         }
 

@@ -10,21 +10,21 @@ namespace TalvoFen.Parser
         public event SymbolWisePositionEventHandler OnParsed;
         public void ParseMessage(string text)
         {
-            var cancelPayRequest = JsonConvert.DeserializeObject<SymbolWisePosition>(text);
-            UpdateData(cancelPayRequest);
+            var symbolWisePosition = JsonConvert.DeserializeObject<SymbolWisePosition>(text);
+            UpdateData(symbolWisePosition);
         }
 
-        private void UpdateData(SymbolWisePosition cancelPayRequest)
+        private void UpdateData(SymbolWisePosition symbolWisePosition)
         {
-            var args = new SymbolWisePositionEventArgs(cancelPayRequest);
+            var args = new SymbolWisePositionEventArgs(symbolWisePosition);
             OnParsed.Invoke(this, args);
         }
 
         public class SymbolWisePositionEventArgs : EventArgs
         {
-            public SymbolWisePositionEventArgs(SymbolWisePosition cancelPayRequest)
+            public SymbolWisePositionEventArgs(SymbolWisePosition symbolWisePosition)
             {
-                ParsedData = cancelPayRequest;
+                ParsedData = symbolWisePosition;
             }
 
             public SymbolWisePosition ParsedData { get; private set; }

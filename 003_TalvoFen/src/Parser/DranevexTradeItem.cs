@@ -67,7 +67,7 @@ namespace TalvoFen.Parser
             {
                 var clientOpenPositionFuture =
                     JsonConvert.DeserializeObject<ClientOpenPositionFuture>(text, jsonSerializerSettings);
-                UpdateClientOpenPostionFutureData(clientOpenPositionFuture);
+                UpdateClientOpenPositionFutureData(clientOpenPositionFuture);
             }
             else if (text.Contains("\"pmkt\":\"READY\""))
             {
@@ -77,7 +77,7 @@ namespace TalvoFen.Parser
             }
         }
 
-        private void UpdateClientOpenPostionFutureData(ClientOpenPositionFuture tradeItem)
+        private void UpdateClientOpenPositionFutureData(ClientOpenPositionFuture tradeItem)
         {
             var args = new ClientOpenPositionFutureEventArgs(tradeItem);
             OnParsedClientOpenPositionFuture?.Invoke(this, args);
