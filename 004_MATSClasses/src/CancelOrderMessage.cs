@@ -10,7 +10,7 @@ namespace MATS.Classes
 	public class CancelOrderMessage
 	{
         private TalvoFen.Parser.DranevexOrderMessage cancelOrderMessage = null;
-        private WebApiData canelOrderDataAPI = null;
+        private WebApiData cancelOrderDataAPI = null;
         /// <summary>
         /// The key of the latest send; a reply confirms the key it carries itself (ordKey).
         /// </summary>
@@ -18,11 +18,11 @@ namespace MATS.Classes
 
 		public CancelOrderMessage()
 		{
-			canelOrderDataAPI = new WebApiData();
+			cancelOrderDataAPI = new WebApiData();
             // Removing before adding keeps a single subscription. On a new object the removal has
             // no effect.
-            canelOrderDataAPI.OnReceivedData -= new WebApiData.ReceiveMessageEventHandler(OrderDataAPI_OnReceivedData);
-            canelOrderDataAPI.OnReceivedData += new WebApiData.ReceiveMessageEventHandler(OrderDataAPI_OnReceivedData);
+            cancelOrderDataAPI.OnReceivedData -= new WebApiData.ReceiveMessageEventHandler(OrderDataAPI_OnReceivedData);
+            cancelOrderDataAPI.OnReceivedData += new WebApiData.ReceiveMessageEventHandler(OrderDataAPI_OnReceivedData);
 
             cancelOrderMessage = new TalvoFen.Parser.DranevexOrderMessage();
             cancelOrderMessage.OnParsed -= new TalvoFen.Parser.DranevexOrderMessage.OrderMsgEventHandler(OrderMessage_ParsedOrderMsg);
@@ -46,7 +46,7 @@ namespace MATS.Classes
                     // China-based systems add field 448 with the client code. Otherwise the fields
                     // match the else branch. Each field after the first starts with '&', so the
                     // pieces form one form string when joined in order.
-                    canelOrderDataAPI.GetWebResponse(
+                    cancelOrderDataAPI.GetWebResponse(
                         new string[] { AppControlBox.URLCancelOrder, "POST", "0"
                                         , "37=" + cancelOrderInfo.OrderId
                                         , "&41=" + cancelOrderInfo.RefOrderId
@@ -64,7 +64,7 @@ namespace MATS.Classes
                 }
                 else
                 {
-                    canelOrderDataAPI.GetWebResponse(
+                    cancelOrderDataAPI.GetWebResponse(
                         new string[] { AppControlBox.URLCancelOrder, "POST", "0"
                                         , "37=" + cancelOrderInfo.OrderId
                                         , "&41=" + cancelOrderInfo.RefOrderId
@@ -130,7 +130,7 @@ namespace MATS.Classes
             {
                 if (AppControlBox.IsChinaBasedSystem)
                 {
-                    canelOrderDataAPI.GetWebResponse(
+                    cancelOrderDataAPI.GetWebResponse(
                         new string[] { AppControlBox.URLCancelOrder, "POST", "0"
                                         , "37=" + cancelOrderInfo.OrderId
                                         , "&41=" + cancelOrderInfo.RefOrderId
@@ -148,7 +148,7 @@ namespace MATS.Classes
                 }
                 else
                 {
-                    canelOrderDataAPI.GetWebResponse(
+                    cancelOrderDataAPI.GetWebResponse(
                         new string[] { AppControlBox.URLCancelOrder, "POST", "0"
                                         , "37=" + cancelOrderInfo.OrderId
                                         , "&41=" + cancelOrderInfo.RefOrderId

@@ -144,16 +144,16 @@ namespace MATS.Classes
         /// Adds to existing items without clearing, so calling twice duplicates every entry. The
         /// list must not be empty when SelectedIndex is set to 0, and "All" ensures it is not.
         /// </summary>
-        public static void SetMarketCodeList(this ComboBox combox)
+        public static void SetMarketCodeList(this ComboBox comboBox)
         {
-            combox.Items.Add("All");
+            comboBox.Items.Add("All");
 
             foreach (string item in AppControlBox.MarketTypes)
             {
-                combox.Items.Add(item);
+                comboBox.Items.Add(item);
             }
 
-            combox.SelectedIndex = 0;
+            comboBox.SelectedIndex = 0;
         }
 
         public static void SetTraderCodeList(this ComboBox comboBox)

@@ -8,7 +8,7 @@ namespace MATS.Classes
         /// </summary>
         public static readonly string RState = "rstate";
         public static readonly string SessionToken = "trdlnks";
-        public static readonly string USARETEEKAY = "rtk";
+        public static readonly string RequestToken = "rtk";
         public static readonly string USASAS = "ss";
         public static readonly string USDEE = "d";
         public static readonly string USEEWAI = "ey";

@@ -275,7 +275,6 @@ namespace MATS.Classes
 
                             EchoBackData("SL", true, "Symbol List completed .....", String.Empty);
 
-                            var counter = AppControlBox.SymbolNameList;
                             // Profile loading waits until the symbol lists are filled, so later
                             // steps can look up symbols.
                             LoadUserProfileSettings();

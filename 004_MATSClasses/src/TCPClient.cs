@@ -97,7 +97,7 @@ namespace MATS.Classes
                 StartTimer();
                 AppControlBox.LogSocketOut("Client has been Connected", LogType.Connectivity);
 
-                string recieveText = string.Empty;
+                string receivedText = string.Empty;
                 // Keeps the bytes of a character split between two reads until the rest arrives.
                 Decoder utf8 = Encoding.UTF8.GetDecoder();
                 char[] receivedChars = new char[Encoding.UTF8.GetMaxCharCount(1024)];
@@ -117,11 +117,11 @@ namespace MATS.Classes
                             break;
                         }
                         // A multi-byte UTF-8 character split across two reads is decoded whole.
-                        recieveText = new string(receivedChars, 0, utf8.GetChars(receiveBuffer, 0, index, receivedChars, 0));
+                        receivedText = new string(receivedChars, 0, utf8.GetChars(receiveBuffer, 0, index, receivedChars, 0));
 
-                        if (!string.IsNullOrWhiteSpace(recieveText))
+                        if (!string.IsNullOrWhiteSpace(receivedText))
                         {
-                            ParsedReceivedData(recieveText);
+                            ParsedReceivedData(receivedText);
                         }
                     }
                     catch (Exception ex)

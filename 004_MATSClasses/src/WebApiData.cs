@@ -73,7 +73,7 @@ namespace MATS.Classes
                     request.Method = method;
                     request.Headers[HeadersInfo.SessionToken] = AppControlBox.SessionToken;
                     if (orderHashKey != null)
-                        request.Headers[HeadersInfo.USARETEEKAY] = orderHashKey;
+                        request.Headers[HeadersInfo.RequestToken] = orderHashKey;
 
                     if (body != null && method != "GET")
                     {

@@ -40,7 +40,7 @@ namespace Tests.MATS
             {
                 var context = listener.GetContext();
                 method = context.Request.HttpMethod;
-                token = context.Request.Headers[HeadersInfo.USARETEEKAY];
+                token = context.Request.Headers[HeadersInfo.RequestToken];
                 body = new StreamReader(context.Request.InputStream).ReadToEnd();
                 byte[] reply = System.Text.Encoding.UTF8.GetBytes("{\"success\":true}");
                 context.Response.OutputStream.Write(reply, 0, reply.Length);

@@ -531,7 +531,7 @@ namespace MATS
                         // BeginInvoke needs the window handle; before the handle exists it throws,
                         // and the catch logs M0-002T. This is why the constructor uses
                         // SetStatusSync instead.
-                        BeginInvoke(new MethodInvoker(new Action(() =>
+                        BeginInvoke(new MethodInvoker(() =>
                         {
                             switch (type)
                             {
@@ -595,7 +595,7 @@ namespace MATS
                                     }
                                     break;
                             }
-                        })));
+                        }));
                     }
                     catch (Exception ex)
                     {

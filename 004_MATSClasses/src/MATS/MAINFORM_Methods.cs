@@ -519,18 +519,18 @@ namespace MATS
             }
         }
 
-        public void AddQueueOrdersOutstandingWindow(OrderFixResponse temp, string status)
+        public void AddQueueOrdersOutstandingWindow(OrderFixResponse order, string status)
         {
             try
             {
                 // Any held OHO/SLO entry for this house order is cleared before the new state is
                 // queued, so the order is not listed twice. windowOutstandingLogs must already
                 // exist; if it does not, the call throws and is only logged.
-                if (AppControlBox.OrderList_SLO_OHO.Contains(temp.HOUSE_ORDER_ID))
+                if (AppControlBox.OrderList_SLO_OHO.Contains(order.HOUSE_ORDER_ID))
                 {
-                    windowOutstandingLogs.ClearOHOOrders(temp.HOUSE_ORDER_ID);
+                    windowOutstandingLogs.ClearOHOOrders(order.HOUSE_ORDER_ID);
                 }
-                windowOutstandingLogs.AddQueueOrders(temp, status);
+                windowOutstandingLogs.AddQueueOrders(order, status);
             }
             catch (Exception ex)
             {
@@ -554,11 +554,11 @@ namespace MATS
             }
         }
 
-        public void AddChangeOrderOutstandingWindow(OrderFixResponse temp)
+        public void AddChangeOrderOutstandingWindow(OrderFixResponse order)
         {
             try
             {
-                windowOutstandingLogs.ChangedOrderImpact(temp);
+                windowOutstandingLogs.ChangedOrderImpact(order);
             }
             catch (Exception ex)
             {

@@ -103,7 +103,7 @@ namespace MATS.Controllers
 
                 // Disabled before sending so a second click cannot post another request. Every
                 // failure path below turns it back on.
-                loginForm.btnApply.Enabled = false; ;
+                loginForm.btnApply.Enabled = false;
                 CreateChangePasswordRequest();
             }
             catch (Exception ex)
